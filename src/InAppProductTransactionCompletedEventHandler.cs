@@ -1,0 +1,4 @@
+/// <summary>
+/// Handlers receive InAppTransactionEventArgs rather than plain EventArgs.
+/// </summary>
+public delegate void InAppProductTransactionCompletedEventHandler(object sender, InAppTransactionEventArgs args);

@@ -1,0 +1,5 @@
+/// <summary>
+/// Invoking this delegate while no method is bound throws NullReferenceException, so check for null
+/// first.
+/// </summary>
+public delegate string PathFromGUIDDelegate(string path);

@@ -1,0 +1,4 @@
+/// <summary>
+/// Registration results arrive in PlayerRegistrationEventArgs.
+/// </summary>
+public delegate void PlayerRegisteredDelegate(object sender, PlayerRegistrationEventArgs eventArgs);

@@ -1,0 +1,4 @@
+/// <summary>
+/// This delegate shares PowerupEventArgs with PowerupActivatedDelegate.
+/// </summary>
+public delegate void PowerupExhaustedDelegate(object sender, PowerupEventArgs eventArgs);

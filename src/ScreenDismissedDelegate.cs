@@ -1,0 +1,4 @@
+/// <summary>
+/// Screen navigation details arrive in ScreenNavigationEventArgs.
+/// </summary>
+public delegate void ScreenDismissedDelegate(object sender, ScreenNavigationEventArgs eventArgs);

@@ -1,0 +1,4 @@
+/// <summary>
+/// The selection arrives in TrackSelectionEventArgs.
+/// </summary>
+public delegate void TrackSelectedDelegate(object sender, TrackSelectionEventArgs trackEventArgs);
