@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 
 public delegate void GameOverDelegate(object sender, System.EventArgs args);
-public delegate void TimeoutDelegate(object sender, System.EventArgs args);
 
 public class GameController : MonoBehaviour
 {
@@ -572,7 +571,7 @@ public class GameController : MonoBehaviour
 		_soundController.SettingsVolume = 0;
 		
 		// fx
-		if (_gameSettings.VFXSetting == VFXSettings.VFXOn)
+		if (_gameSettings.VFXSetting == SettingsData.VFXSettings.On)
 		{
 			_playerVehicleController.TurnOnVfx();
 		}
@@ -697,7 +696,7 @@ public class GameController : MonoBehaviour
 						_playerNetworkVehicleController.CheckpointCollision += new CheckpointCollisionDelegate(this.HandleMultiplayerCheckPointCollision);
 					}
 										
-					if (_gameSettings.VFXSetting == VFXSettings.VFXOn)
+					if (_gameSettings.VFXSetting == SettingsData.VFXSettings.On)
 					{
 						_playerVehicleController.TurnOnVfx();
 					}
@@ -1103,7 +1102,7 @@ public class GameController : MonoBehaviour
 		_isGameInProgress = true;
 		_soundController.SettingsVolume = _gameSettings.SFXVolume;
 		
-		if (_gameSettings.VFXSetting == VFXSettings.VFXOn)
+		if (_gameSettings.VFXSetting == SettingsData.VFXSettings.On)
 		{
 			_playerVehicleController.TurnOnVfx();
 		}
@@ -1179,7 +1178,7 @@ public class GameController : MonoBehaviour
 		_gameState.Player.SuperStrengthPowerupCount = persistedPlayer.SuperStrengthPowerupCount;
 
 		// if vfx is on, start them up again
-		if (_gameSettings.VFXSetting == VFXSettings.VFXOn)
+		if (_gameSettings.VFXSetting == SettingsData.VFXSettings.On)
 		{
 			_playerVehicleController.TurnOnVfx();
 		}
@@ -1266,7 +1265,7 @@ public class GameController : MonoBehaviour
 		}
 		
 		// Start Visual FX if user selects FX is on
-		if (_gameSettings.VFXSetting == VFXSettings.VFXOn)
+		if (_gameSettings.VFXSetting == SettingsData.VFXSettings.On)
 		{
 			_playerVehicleController.TurnOnVfx();
 		}

@@ -284,7 +284,7 @@ public class GameSceneController : MonoBehaviour {
 	/// <summary>
 	/// This follows the same teardown and scene mapping as the disconnect dialog path.
 	/// </summary>
-	void GamePauseController_QuitToMenuSelected (object sender, System.EventArgs eventArgs) {		
+	void GamePauseController_QuitToMenuSelected (object sender, System.EventArgs args) {		
 		if (_appController.IsMultiplayer) {
 			UnregisterMultiplayerEventHandlers();
 			if (_appController.MultiplayerNodeType == MultiplayerNodeType.Client) {

@@ -32,9 +32,6 @@ public class MenuItemSelectedEventArgs : System.EventArgs
     }
 }
 
-public delegate void MenuItemSelectedDelegate(
-		object sender, MenuItemSelectedEventArgs e);
-
 public class MenuController : MonoBehaviour {
 	//-----------------------------------------------------
 	// members
@@ -341,7 +338,7 @@ public class MenuController : MonoBehaviour {
 
 		else if(messageEventArgs.Context != null &&
 				messageEventArgs.Context.CompareTo("USEREMAIL") == 0 &&
-				messageEventArgs.SelectedButtonType == MessageDialogButtonType.Done)
+				messageEventArgs.SelectedButtonType == MessageDialogButtonType.Ok)
 		{
 			PersistenceManager.SetPromptedForEmail(true);
 		}

@@ -12,4 +12,3 @@ public class PenaltyCollisionEventArgs
 	public GameObject CollidingObject { get { return _collidingObject; } set { _collidingObject = value; } }
 }
 
-public delegate void PenaltyCollisionDelegate (object sender, PenaltyCollisionEventArgs penaltyCollisionEventArgs);

@@ -8,4 +8,3 @@ public class PowerupCollisionEventArgs
     public Powerup Powerup { get { return _powerup; } set { _powerup = value; } }
 }
 
-public delegate void PowerupCollisionDelegate(object sender, PowerupCollisionEventArgs powerupCollisionEventArgs);

@@ -1,0 +1,2 @@
+// PLACEHOLDER
+public class AIObstacleVehicleController : UnityEngine.MonoBehaviour { public bool IsCollidedWithPlayerCar; }

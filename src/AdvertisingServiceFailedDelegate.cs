@@ -1,0 +1,3 @@
+using System;
+
+public delegate void AdvertisingServiceFailedDelegate(object sender, ServiceFailedEventArgs eventArgs);

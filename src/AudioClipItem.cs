@@ -1,0 +1,12 @@
+public enum AudioClipItem
+{
+	MenuMusic,
+	ButtonSelection,
+	RaceButtonSelection,
+	GameMusic,
+	CountdownBeepAudio,
+	CountDownGO,
+	PowerUpGainMusic,
+	ObstacleHitAudio,
+	WarningMusic
+}

@@ -1,0 +1,3 @@
+using System;
+
+public delegate void BrowsingForServiceFailedDelegate(object sender, ServiceFailedEventArgs eventArgs);

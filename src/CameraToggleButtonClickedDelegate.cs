@@ -1,0 +1,1 @@
+public delegate void CameraToggleButtonClickedDelegate(object sender, System.EventArgs eventArgs);

@@ -1,0 +1,6 @@
+public enum CameraViewType
+{
+	ThirdPerson,
+	FirstPerson,
+	FirstPersonNoDashBoard
+}

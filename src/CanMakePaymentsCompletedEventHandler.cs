@@ -1,0 +1,1 @@
+public delegate void CanMakePaymentsCompletedEventHandler(object sender, CanMakePaymentEventArgs args);

@@ -1,0 +1,1 @@
+public delegate void CheckpointCollisionDelegate(object sender, CheckpointCollisioneventArgs eventArgs);

@@ -1,0 +1,1 @@
+public delegate void CountDownDoneDelegate(object sender, System.EventArgs eventArgs);

@@ -1,0 +1,3 @@
+using System;
+
+public delegate void CouponClaimedDelegate(object sender, CouponClaimedEventArgs eventArgs);

@@ -1,0 +1,3 @@
+using System;
+
+public delegate void CreditCardInformationSubmittedDelegate(object sender, CreditCardPurchaseEventArgs eventArgs);

@@ -1,0 +1,2 @@
+// PLACEHOLDER
+public class DestructiblePropsControlller : UnityEngine.MonoBehaviour { public void ResetPosition(){} }

@@ -1,0 +1,4 @@
+public class FLDeviceInfo
+{
+	public string DeviceName;
+}

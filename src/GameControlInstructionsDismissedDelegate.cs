@@ -1,0 +1,1 @@
+public delegate void GameControlInstructionsDismissedDelegate(object sender, System.EventArgs eventArgs);

@@ -1,0 +1,6 @@
+public enum GameLevel
+{
+	MENU,
+	FARMERSFIELD,
+	COUNTRYROAD
+}

@@ -1,0 +1,5 @@
+public enum GenderPanels
+{
+	Male,
+	Female
+}

@@ -1,0 +1,1 @@
+public delegate void GetAvailableInAppProductsCompletedEventHandler(object sender, GetAvailableInAppProductsEventArgs args);

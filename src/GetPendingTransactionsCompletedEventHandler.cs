@@ -1,0 +1,1 @@
+public delegate void GetPendingTransactionsCompletedEventHandler(object sender, System.EventArgs args);

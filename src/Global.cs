@@ -1,0 +1,8 @@
+public static class Global
+{
+	public enum ButtonState
+	{
+		Idle = 0,
+		Disabled = 3
+	}
+}

@@ -1,0 +1,2 @@
+// PLACEHOLDER
+public class ObstacleVehicleController : UnityEngine.MonoBehaviour { public void SetupVehicleParameters(){} public void StartVehicle(){} }

@@ -1,0 +1,6 @@
+public enum Penalty
+{
+	Chicken,
+	Cow,
+	AIObstacleVehicle
+}

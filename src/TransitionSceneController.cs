@@ -1,0 +1,2 @@
+// PLACEHOLDER
+public class TransitionSceneController : UnityEngine.MonoBehaviour { public event SceneDismissedDelegate SceneDismissed; }
