@@ -70,7 +70,7 @@ public class PersistenceManager
 			
 			plPlayerData.unlockedVehicles = string.Empty;
 			if (playerData.UnlockedVehicles != null) {
-				if (playerData.UnlockedVehicles.Length > 1) {
+				if (playerData.UnlockedVehicles.Length > 0) {
 					plPlayerData.unlockedVehicles = plPlayerData.unlockedVehicles + ((int)(playerData.UnlockedVehicles [0].VehicleType)).ToString ();
 					for (int i = 1; i < playerData.UnlockedVehicles.Length; i++) {
 						plPlayerData.unlockedVehicles = plPlayerData.unlockedVehicles + "," + ((int)(playerData.UnlockedVehicles [i].VehicleType)).ToString ();
@@ -79,7 +79,7 @@ public class PersistenceManager
 			}
 			plPlayerData.purchasedVehicles = string.Empty;
 			if (playerData.PurchasedVehicles != null) {
-				if (playerData.PurchasedVehicles.Length > 1) {
+				if (playerData.PurchasedVehicles.Length > 0) {
 					plPlayerData.purchasedVehicles = plPlayerData.purchasedVehicles + ((int)(playerData.PurchasedVehicles [0].VehicleType)).ToString ();
 					for (int i = 1; i < playerData.PurchasedVehicles.Length; i++) {
 						plPlayerData.purchasedVehicles = plPlayerData.purchasedVehicles + "," + ((int)(playerData.PurchasedVehicles [i].VehicleType)).ToString ();
