@@ -54,8 +54,6 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) => Runtime.Print(message?.ToString());
-		public static void LogWarning(object message) => Log(message);
-		public static void LogError(object message) => Log(message);
 	}
 
 	public static class Physics

@@ -25,7 +25,6 @@ namespace UnityEngine
 		public T[] GetComponentsInChildren<T>() where T : Component => go.GetComponentsInChildren<T>();
 		public Component GetComponentInChildren(Type type) => go.GetComponentInChildren(type);
 		public T GetComponentInChildren<T>() where T : Component => go.GetComponentInChildren<T>();
-		public void SendMessage(string methodName, object value = null) => go.SendMessage(methodName, value);
 	}
 
 	public class Behaviour : Component { public bool enabled = true; }

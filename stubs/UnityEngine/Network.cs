@@ -30,6 +30,6 @@ namespace UnityEngine
 	public enum NetworkPeerType { Disconnected, Server, Client, Connecting }
 	public enum NetworkConnectionError { NoError }
 	public enum NetworkDisconnection { LostConnection, Disconnected }
-	public enum RPCMode { Server, Others, All }
+	public enum RPCMode { Server, Others }
 	public class RPC : Attribute { }
 }

@@ -27,7 +27,6 @@ namespace UnityEngine
 			var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
 			var copy = CloneTree(src, map);
 			foreach (var pair in map) if (pair.Key is Component c) CopyFields(c, (Component)pair.Value, map);
-			copy.transform.parent = null;
 			copy.activeSelf = true;
 			place?.Invoke(copy.transform);
 			Runtime.Wake(copy);
@@ -74,7 +73,10 @@ namespace UnityEngine
 			}
 		}
 
-		public static void Destroy(Object o) => Runtime.destroyQueue.Add(o);
+		public static void Destroy(Object o)
+		{
+			if (o) Runtime.destroyQueue.Add(o);
+		}
 
 		public static void DontDestroyOnLoad(Object o)
 		{
