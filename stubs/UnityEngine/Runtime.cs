@@ -89,8 +89,12 @@ namespace UnityEngine
 			}
 			Each("OnGUI");
 			pressed.Clear();
-			foreach (var o in destroyQueue.ToList()) DestroyNow(o);
-			destroyQueue.Clear();
+			while (destroyQueue.Count > 0)
+			{
+				var o = destroyQueue[0];
+				destroyQueue.RemoveAt(0);
+				DestroyNow(o);
+			}
 		}
 
 		static void Load()
