@@ -40,6 +40,7 @@ namespace UnityEngine
 		{
 			foreach (var l in new IList[] { objects, destroyQueue, routines, invokes, physics, toStart }) l.Clear();
 			native.Clear();
+			Network.Shutdown();
 			scenes.Clear();
 			pressed.Clear();
 			pressing.Clear();
@@ -75,6 +76,7 @@ namespace UnityEngine
 			}
 			while (native.TryPeek(out var n) && n.frame < frame && native.TryDequeue(out n))
 				objects.FirstOrDefault(o => o.live && o.name == n.target)?.SendMessage(n.method, n.arg);
+			Network.Deliver();
 			Each("Update");
 			foreach (var c in routines.ToList())
 			{
