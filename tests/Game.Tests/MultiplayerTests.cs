@@ -1,0 +1,78 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Xunit;
+
+public class MultiplayerTests
+{
+	const string Join = "wait 4|tap MenuController.MultiplayerMenuItemSelected|wait 1|tap MultiplayerNodeTypeSelectionController.JoinButtonSelected|wait 1|tap VehicleSelectionController.NextScreenButtonSelected|wait 3";
+	const string Manual = "tap ServerSelectionController.AdvancedButtonSelected|wait 1|set ManualServerSelectionController.IPAddressField 127.0.0.1|set ManualServerSelectionController.PortField 49152|tap ManualServerSelectionController.JoinButtonSelected";
+
+	/// <summary>A second Player process on its own data folder, fed commands on standard input.</summary>
+	sealed class Peer : IDisposable
+	{
+		readonly Process _process;
+		readonly List<string> _lines = new List<string>();
+
+		public Peer(string commands)
+		{
+			var info = new ProcessStartInfo("dotnet", typeof(Host).Assembly.Location) { RedirectStandardInput = true, RedirectStandardOutput = true };
+			info.Environment["GAME_DATA_DIR"] = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+			_process = Process.Start(info);
+			_process.OutputDataReceived += (s, e) => { if (e.Data != null) lock (_lines) _lines.Add(e.Data); };
+			_process.BeginOutputReadLine();
+			Send(commands);
+		}
+
+		public string[] Lines { get { lock (_lines) return _lines.ToArray(); } }
+		public void Send(string commands) => _process.StandardInput.Write(commands.Replace('|', '\n') + "\n");
+		public void Dispose() { _process.Kill(); _process.Dispose(); }
+	}
+
+	/// <summary>Runs the in-process host at about real time until the condition holds.</summary>
+	static void Until(Host host, Func<bool> condition)
+	{
+		for (var clock = Stopwatch.StartNew(); !condition(); Thread.Sleep(50))
+		{
+			Assert.True(clock.Elapsed.TotalSeconds < 60, "timed out");
+			host.Run("wait 0.05");
+		}
+	}
+
+	static Host StartHosting() => Play.Start().Run("wait 4", "tap MenuController.MultiplayerMenuItemSelected", "wait 1",
+		"tap MultiplayerNodeTypeSelectionController.HostButtonSelected", "wait 1", "tap VehicleSelectionController.NextScreenButtonSelected", "wait 1",
+		"tap TrackSelectionController.NextScreenButtonSelected", "wait 1");
+
+	static List<MultiplayerClientMetadata> Players => Play.Find<MultiplayerGameManager>().ConnectedPlayers;
+
+	[Fact]
+	public void AClientJoinsFromTheFoundListAndTheHostStartsTheRace()
+	{
+		var host = StartHosting();
+		using var client = new Peer(Join + "|set ServerSelectionController.ItemList 0|tap ServerSelectionController.JoinButtonSelected");
+		Until(host, () => Players.Count == 2);
+		Assert.Contains("text WaitingText: Waiting for 1 player(s) to connect...", host.Lines);
+		Until(host, () => client.Lines.Contains("text WaitingText: Waiting for the host to start the race..."));
+		Assert.Contains("text PlayersConnected: 1/2", client.Lines);
+		host.Run("tap ConnectedPlayersController.RaceButtonSelected");
+		Until(host, () => host.Lines.Contains("scene GameScene") && client.Lines.Contains("scene GameScene"));
+		Assert.DoesNotContain(host.Lines.TakeWhile(l => l != "scene GameScene"), l => l.StartsWith("exception"));
+		Assert.DoesNotContain(client.Lines.TakeWhile(l => l != "scene GameScene"), l => l.StartsWith("exception"));
+	}
+
+	[Fact]
+	public void ManualEntryRefusesAMalformedAddressJoinsAndAFullLobbyRefusesTheNext()
+	{
+		var host = StartHosting();
+		using var client = new Peer(Join + "|" + Manual.Replace("127.0.0.1", "127.0.0") + "|wait 1|tap GameMessageController.DissmissAlertScreen|wait 1|"
+			+ Manual.Replace("49152", "") + "|wait 1|tap GameMessageController.DissmissAlertScreen|wait 1|" + Manual);
+		Until(host, () => Players.Count == 2);
+		Assert.Equal(new[] { "text Message: Please enter a valid IP address and Port.", "text Message: Please enter a valid Port." }, client.Lines.Where(l => l.StartsWith("text Message")));
+		using var late = new Peer(Join + "|" + Manual);
+		Until(host, () => late.Lines.Contains("text ConnectionStatusText: You have been disconnected from the network."));
+		Assert.Equal(2, Players.Count);
+	}
+}
