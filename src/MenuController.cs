@@ -194,7 +194,7 @@ public class MenuController : MonoBehaviour {
 		// a fixed guess, not tied to the tween lengths.
 		yield return new WaitForSeconds(2.5f);
 		
-		QuitButton.SetActiveRecursively(false);
+		QuitButton.SetActiveRecursively(true);
 		
 		// Every selection handler and the quit button check this flag, so nothing responds before
 		// the menu is fully in.

@@ -3,6 +3,7 @@ using System;
 using System.Collections.Concurrent;
 using System.Threading;
 
+if (Environment.GetEnvironmentVariable("WWW_ORIGIN") is null) Environment.SetEnvironmentVariable("WWW_ORIGIN", "http://127.0.0.1:8085");
 var host = new Host(args.Length > 0 ? args[0] : "SplashScene", paced: true);
 var lines = new BlockingCollection<string>();
 new Thread(() =>

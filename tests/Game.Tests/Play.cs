@@ -13,6 +13,7 @@ public static class Play
 		dataDir ??= Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(dataDir);
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", dataDir);
+		if (Environment.GetEnvironmentVariable("WWW_ORIGIN") is null) Environment.SetEnvironmentVariable("WWW_ORIGIN", "http://127.0.0.1:1");
 		return new Host(scene);
 	}
 
@@ -22,8 +23,18 @@ public static class Play
 		return host;
 	}
 
+	public static object Field(this UnityEngine.Component component, string name)
+	{
+		for (var type = component.GetType(); type != null; type = type.BaseType)
+		{
+			var field = type.GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly);
+			if (field != null) return field.GetValue(component);
+		}
+		throw new ArgumentException(name);
+	}
+
 	public static T Find<T>() where T : UnityEngine.Component => UnityEngine.Runtime.Find<T>();
 
 	public static void NoExceptions(this Host host) =>
-		Assert.Empty(host.Lines.Where(l => l.StartsWith("exception")));
+		Assert.DoesNotContain(host.Lines, l => l.StartsWith("exception"));
 }
