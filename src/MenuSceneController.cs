@@ -587,8 +587,6 @@ public class MenuSceneController : MonoBehaviour {
 		// player is registered.
 		_appController.CurrentPlayer.Id = eventArgs.Player.Id;
 		PersistenceManager.SavePlayerData(_appController.CurrentPlayer);
-		// Leader board displays only after the main menu has animated into its position and after player dismisses the white flash screen.
-		StartCoroutine("ShowLeaderBoard");
 	}
 
 	private void PlayerRegistrationController_PlayerProfileUpdated(object sender, PlayerRegistrationEventArgs eventArgs){
@@ -596,7 +594,6 @@ public class MenuSceneController : MonoBehaviour {
 	}
 
 	private void PlayerLoginController_SignUpClicked(object sender, EventArgs eventArgs){
-		_playerRegistrationController.BringInRegistrationScreen(RegisterMode.Add);
 	}
 
 	private void PlayerLoginController_PlayerAuthenticated(object sender, PlayerLoginEventArgs eventArgs){

@@ -31,7 +31,7 @@ public class PlayerLoginController : MonoBehaviour
 	
 	/// <summary>
 	/// The _player data that is retrieved from the Persistent Store is assigned to this property
-	/// at the initialization of the screen. The Email and Password info are also used for 
+	/// at the initialization of the screen. The UserName and Password info are also used for 
 	/// authenticating the player with the web service.
 	/// </summary>
 	public PlayerData PlayerData {
@@ -115,7 +115,7 @@ public class PlayerLoginController : MonoBehaviour
 	
 	public void AuthenticatePlayer (PlayerData player)
 	{
-		WebServiceManager.AuthenticatePlayer (player.Email, player.Password);
+		WebServiceManager.AuthenticatePlayer (player.UserName, player.Password);
 	}
 
 	private void CloseButtonSelected ()
@@ -141,7 +141,7 @@ public class PlayerLoginController : MonoBehaviour
 				GameMsgController.BringInAlertScreen (string.Empty, alertMessage, MessageDialogType.Ok);
 			} else {
 				_isProcessingWebServiceRequest = true;
-				_playerData.Email = email;
+				_playerData.UserName = email;
 				_playerData.Password = password;
 				AuthenticatePlayer (_playerData);
 			}
