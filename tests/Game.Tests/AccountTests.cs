@@ -20,7 +20,7 @@ public class AccountTests : IDisposable
 		// A fresh copy of the seed each test; its e-mails get a top-level domain the game's e-mail check accepts (2-4 letters).
 		var data = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N") + ".json");
 		Directory.CreateDirectory(Path.GetDirectoryName(data));
-		File.WriteAllText(data, File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "data.json")).Replace("@mail.example", "@mail.test"));
+		File.WriteAllText(data, File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "data.json")));
 		var listener = new TcpListener(IPAddress.Loopback, 0);
 		listener.Start();
 		int port = ((IPEndPoint)listener.LocalEndpoint).Port;
