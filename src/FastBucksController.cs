@@ -106,9 +106,8 @@ public class FastBucksController : MonoBehaviour
         for(int index = 0; index < FastBuckSceneItems.Length; index++)
         {
             FastBucksDisplayDataController controller = (FastBucksDisplayDataController)FastBuckSceneItems[index].GetComponent(typeof(FastBucksDisplayDataController));
-            // Product identifiers set on the scene items are rewritten to the Android package's
-            // identifiers, which are the ones the buy handlers and the store results use.
-            // Identifiers that match no case are left unchanged.
+            // Old-package identifiers on the scene items are rewritten. The store's identifiers,
+            // which the buy handlers use, match no case and are left unchanged.
             switch(controller.ProductIdentifier)
             {
                 case "com.ralvalix.fastlinedormetec.fastbucks.5000":
@@ -206,7 +205,7 @@ public class FastBucksController : MonoBehaviour
         // this product. The index has to match the order of BuyButtons.
         BuyButtons[0].SetState(HelpController.DISABLED);
 		BuyButtons[0].controlIsEnabled = false;
-        PurchaseFastBucksPackSelected("com.ralvalix.fastlinedormetecandroid.fastbucks.5000");
+        PurchaseFastBucksPackSelected("com.dormetecllc.fastlinedormetecandroid.fastbucks.5000");
     }
     
     //Buy 15,000 button clicked.
@@ -214,7 +213,7 @@ public class FastBucksController : MonoBehaviour
     {
         BuyButtons[1].SetState(HelpController.DISABLED);
 		BuyButtons[1].controlIsEnabled = false;
-        PurchaseFastBucksPackSelected("com.ralvalix.fastlinedormetecandroid.fastbucks.15000");
+        PurchaseFastBucksPackSelected("com.dormetecllc.fastlinedormetecandroid.fastbucks.15000");
     }
     
     //Buy 50,000 button clicked.
@@ -222,7 +221,7 @@ public class FastBucksController : MonoBehaviour
     {
         BuyButtons[2].SetState(HelpController.DISABLED);
 		BuyButtons[2].controlIsEnabled = false;
-        PurchaseFastBucksPackSelected("com.ralvalix.fastlinedormetecandroid.fastbucks.50000");
+        PurchaseFastBucksPackSelected("com.dormetecllc.fastlinedormetecandroid.fastbucks.50000");
     }
     
     //Buy 100,000 button clicked.
@@ -230,7 +229,7 @@ public class FastBucksController : MonoBehaviour
     {
         BuyButtons[3].SetState(HelpController.DISABLED);
 		BuyButtons[3].controlIsEnabled = false;
-        PurchaseFastBucksPackSelected("com.ralvalix.fastlinedormetecandroid.fastbucks.100000");
+        PurchaseFastBucksPackSelected("com.dormetecllc.fastlinedormetecandroid.fastbucks.100000");
     }
     
     //Buy 250,000 button clicked.
@@ -238,7 +237,7 @@ public class FastBucksController : MonoBehaviour
     {
         BuyButtons[4].SetState(HelpController.DISABLED);
 		BuyButtons[4].controlIsEnabled = false;
-        PurchaseFastBucksPackSelected("com.ralvalix.fastlinedormetecandroid.fastbucks.250000");
+        PurchaseFastBucksPackSelected("com.dormetecllc.fastlinedormetecandroid.fastbucks.250000");
     }
     
     //Buy 400,000 button clicked.
@@ -246,7 +245,7 @@ public class FastBucksController : MonoBehaviour
     {
         BuyButtons[5].SetState(HelpController.DISABLED);
 		BuyButtons[5].controlIsEnabled = false;
-        PurchaseFastBucksPackSelected("com.ralvalix.fastlinedormetecandroid.fastbucks.400000");
+        PurchaseFastBucksPackSelected("com.dormetecllc.fastlinedormetecandroid.fastbucks.400000");
     }
 
 /***********************************/

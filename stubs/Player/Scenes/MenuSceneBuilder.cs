@@ -41,9 +41,11 @@ public static class MenuSceneBuilder
 		fastBucks.FastbucksListItemPrefab = Template<FastBucksDisplayDataController>("FastBucksListItem").gameObject;
 		fastBucks.FastBuckSceneItems = new GameObject[6];
 		fastBucks.BuyButtons = new UIButton[6];
+		var packs = new[] { 5000, 15000, 50000, 100000, 250000, 400000 };
 		for (int i = 0; i < 6; i++)
 		{
 			var item = SceneBuilder.Add<FastBucksDisplayDataController>("FastBucksItem" + (i + 1));
+			item.ProductIdentifier = "com.dormetecllc.fastlinedormetecandroid.fastbucks." + packs[i];
 			fastBucks.FastBuckSceneItems[i] = item.gameObject;
 			fastBucks.BuyButtons[i] = item.BuyButton = SceneBuilder.Child(item.gameObject, "BuyButton").AddComponent<UIButton>();
 		}
