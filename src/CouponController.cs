@@ -48,7 +48,8 @@ public class CouponController : MonoBehaviour
 	#region Action Handlers
 	/// <summary>
 	/// Typed text is upper-cased and trimmed, while the stored code is only upper-cased, so stored
-	/// codes with surrounding spaces never match.
+	/// codes with surrounding spaces never match. With no unclaimed coupons nothing is shown at
+	/// all.
 	/// </summary>
 	public void OkButtonSelected(  )
 	{
@@ -57,6 +58,7 @@ public class CouponController : MonoBehaviour
 		this._couponData = PersistenceManager.GetUnclaimedCoupons();
 		
 		//chec if it exists in our list - check case invariantly
+		if( this._couponData.Length > 0 )
 		{
 			int _matchIndex = -1;
 			

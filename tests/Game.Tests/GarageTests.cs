@@ -182,7 +182,7 @@ public class GarageTests
 	[Fact]
 	public void PurchasesAreRefusedWithoutEnoughFastBucksAndAnUnknownCouponIsRefused()
 	{
-		var host = Garage(700, "4,2").Run("tap VehicleSelectionController.PreviousButtonSelected", "wait 1", "tap VehicleSelectionController.PreviousButtonSelected", "wait 1",
+		var host = Garage(700, "4,2", coupons: "[{\"couponCode\":\"SLOW5\",\"couponFastbucksValue\":5000,\"couponClaimed\":false}]").Run("tap VehicleSelectionController.PreviousButtonSelected", "wait 1", "tap VehicleSelectionController.PreviousButtonSelected", "wait 1",
 			"tap VehicleSelectionController.BuyButtonSelected");
 		Assert.Contains("text Message: Not enough money. ", host.Lines);
 		Assert.Single(Player.PurchasedVehicles);
