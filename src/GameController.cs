@@ -317,9 +317,9 @@ public class GameController : MonoBehaviour
 			ArrayList unlockedVehicleTypes = GetUnLockedVehicleTypeList();
 			ArrayList newVehicles = new ArrayList();
 			
-			// This checks enum values 1 to 7. A type already in UnlockedVehicles is never added
+			// This checks enum values 1 to 9. A type already in UnlockedVehicles is never added
 			// twice.
-			for (int i = 1; i < 8; i++)
+			for (int i = 1; i <= 9; i++)
 			{
 				VehicleType vehicleType = (VehicleType)i;
 			
@@ -1156,6 +1156,8 @@ public class GameController : MonoBehaviour
 		_gameState.IsPlayerHeadingWrongWay = false;
 		_gameState.Bonus = 0;
 		_gameState.Penalty = 0;		
+		_gameState.PositionFastBucks = 0;
+		_gameState.PositionPoints = 0;
 		
 		LayoutVehicles();
 		LayoutPowerups();

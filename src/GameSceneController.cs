@@ -344,14 +344,11 @@ public class GameSceneController : MonoBehaviour {
 		}
 	}	
 	
-	void HUDController_PowerupActivated (object sender, PowerupEventArgs eventArgs) {
-		_gameController.ActivatePowerup(eventArgs.Powerup);
-	}
-	
 	/// <summary>
-	/// Only the four listed powerups lower a stored count. Any other type is just deactivated.
+	/// A use is charged when it starts, so one still running when the race ends is paid for too. Only
+	/// the four listed powerups lower a stored count.
 	/// </summary>
-	void HUDController_PowerupExhausted (object sender, PowerupEventArgs eventArgs) {
+	void HUDController_PowerupActivated (object sender, PowerupEventArgs eventArgs) {
 		switch(eventArgs.Powerup) {
 			case PowerupType.StickyWheels:
 				_gameController.GameState.Player.StickyWheelsPowerupCount--;
@@ -366,6 +363,10 @@ public class GameSceneController : MonoBehaviour {
 				_gameController.GameState.Player.SuperStrengthPowerupCount--;
 				break;				
 		}
+		_gameController.ActivatePowerup(eventArgs.Powerup);
+	}
+	
+	void HUDController_PowerupExhausted (object sender, PowerupEventArgs eventArgs) {
 		_gameController.DeactivatePowerup(eventArgs.Powerup);
 	}
 

@@ -11,8 +11,7 @@ public class PenaltyObstacleSpawnPoint : MonoBehaviour
     public Vector3 StartPoint = Vector3.zero;
     public Vector3 EndPoint = Vector3.zero;
     /// <summary>
-    /// Indexed by the integer value of TrackDifficultyLevel, so the array needs one slot for each
-    /// of Easy, Medium and Hard.
+    /// One slot for each of Easy, Medium and Hard, indexed by the enum value less one (Easy is 1).
     /// </summary>
     public bool[] DifficultyLevels = { false, false, false };
     public int MaxSpawnCount = 1;      
@@ -37,17 +36,17 @@ public class PenaltyObstacleSpawnPoint : MonoBehaviour
         {
             case TrackDifficultyLevel.Easy:
                 {
-                    return DifficultyLevels[(int)TrackDifficultyLevel.Easy];
+                    return DifficultyLevels[(int)TrackDifficultyLevel.Easy - 1];
                 }
 
             case TrackDifficultyLevel.Medium:
                 {
-                    return DifficultyLevels[(int)TrackDifficultyLevel.Medium];
+                    return DifficultyLevels[(int)TrackDifficultyLevel.Medium - 1];
                 }
 
             case TrackDifficultyLevel.Hard:
                 {
-                    return DifficultyLevels[(int)TrackDifficultyLevel.Hard];
+                    return DifficultyLevels[(int)TrackDifficultyLevel.Hard - 1];
                 }
         }
 

@@ -838,6 +838,8 @@ public class VehicleController : MonoBehaviour {
 		_isStopping = false;
 		_isRespawning = false;
 		_lastCheckPoint = null;
+		_prevCheckPoint = 0;
+		_currentCheckpoint = 0;
 		_checkpointOrientation = transform.forward;
 	}
 	
