@@ -59,4 +59,114 @@ public class RaceTests
 		Assert.True(Play.Find<HUDController>().WrongWayIndicator.active);
 		host.NoExceptions();
 	}
+
+	[Fact]
+	public void TheAICarsCheckpointsSetThePositions()
+	{
+		var host = Race().Run("trigger CP1 AIATV(Clone)", "trigger CP2 AIATV(Clone)", "trigger CP1", "wait 1.1");
+		Assert.Equal(2, State.PlayerCurrentPosition);
+		Assert.Contains("text PositionText: 2", host.Lines);
+		host.NoExceptions();
+	}
+
+	[Fact]
+	public void PickupsAddToTheCountsTheHUDUsesAndAnimalsCostPoints()
+	{
+		var host = Race(level: TrackDifficultyLevel.Medium).Run("trigger SpeedBoost(Clone)", "trigger PointBag(Clone)");
+		Assert.Equal((1, 500), (State.Player.SpeedBoostPowerupCount, State.Bonus));
+		Assert.Contains("text SpeedBoostCount: 1/1", host.Lines);
+		Assert.True(Play.Find<HUDController>().SpeedBoostButton.controlIsEnabled);
+		host.Run("tap HUDController.SpeedBoostButtonSelected", "trigger Chicken(Clone)", "trigger Cow(Clone)", "wait 1");
+		Assert.True(Play.Find<GameController>().SpeedBoostGUI.active);
+		Assert.Equal((0, 150), (State.Player.SpeedBoostPowerupCount, State.Penalty));
+		host.NoExceptions();
+	}
+
+	[Fact]
+	public void CountryRoadFliesThroughThenChargesEachTrafficHitOnce()
+	{
+		var host = Race(TrackType.CountryRoad).Run("collide AIObstacleVehicle1", "collide AIObstacleVehicle1", "wait 1");
+		Assert.False(Play.Find<GameController>().FlythroughCameraGameObject.active);
+		Assert.Equal(50, State.Penalty);
+		Laps(host, 1);
+		Assert.Contains("text Penalty: 50 Pts", host.Lines);
+		host.NoExceptions();
+	}
+
+	[Fact]
+	public void TheCameraToggleCyclesTheThreeViewsAndTheChoiceIsSaved()
+	{
+		var host = Race().Run("tap HUDController.CameraToggleSelected", "wait 1");
+		Assert.Equal(CameraViewType.FirstPerson, State.Player.CurrentCameraView);
+		Assert.True(Play.Find<MobileCarController>().GetComponent<VehicleController>().DashboardGameObject.active);
+		host.Run("tap HUDController.CameraToggleSelected", "wait 1", "tap HUDController.CameraToggleSelected", "wait 1", "tap HUDController.CameraToggleSelected", "wait 1");
+		Assert.Equal(CameraViewType.FirstPerson, State.Player.CurrentCameraView);
+		Laps(host, 2);
+		Assert.Equal(CameraViewType.FirstPerson, PersistenceManager.GetPlayerData().CurrentCameraView);
+		host.NoExceptions();
+	}
+
+	[Fact]
+	public void PauseOffersOptionsResumeAndARestartThatCountsLapsAfresh()
+	{
+		var host = Race().Run("trigger CP1", "trigger CP2", "tap HUDController.PauseButtonSelected", "tap GamePauseController.OptionsButtonSelected", "wait 0.5");
+		Assert.True(Play.Find<SettingsController>().SettingsScreen.active);
+		host.Run("tap SettingsController.CloseButtonSelected", "wait 1", "tap GamePauseController.ResumeButtonSelected", "wait 1");
+		Assert.False(Play.Find<GamePauseController>().GamePauseScreen.active);
+		Assert.True(Play.Find<HUDController>().PauseButton.controlIsEnabled);
+		host.Run("tap HUDController.PauseButtonSelected", "tap GamePauseController.RestartRaceButtonSelected", "wait 6");
+		Laps(host, 2);
+		Assert.True(Play.Find<GameOverController>().GameOverScreen.active);
+		host.NoExceptions();
+	}
+
+	[Fact]
+	public void QuitFromPauseGoesToTheMenu()
+	{
+		var host = Race().Run("tap HUDController.PauseButtonSelected", "tap GamePauseController.QuitToMenuButtonSelected", "wait 3");
+		Assert.Equal("scene MenuScene", host.Lines.Last(l => l.StartsWith("scene ")));
+		host.NoExceptions();
+	}
+
+	[Fact]
+	public void RaceAgainAfterAWinThenFourthPlaceAwardsNothing()
+	{
+		var host = Laps(Race(), 2).Run("tap GameOverController.RaceAgainButtonClicked", "wait 6", "trigger CP1");
+		foreach (var ai in new[] { "AIATV(Clone)", "AIUTV(Clone)", "AISkidSteer(Clone)" }) Laps(host, 2, ai);
+		Laps(host, 2);
+		Assert.Equal(4, State.PlayerCurrentPosition);
+		Assert.Equal((500, 300L), ((int)State.Player.FastBucks, State.Player.Points));
+		Assert.Equal("text Fastbucks: $0", host.Lines.Last(l => l.StartsWith("text Fastbucks:")));
+		host.NoExceptions();
+	}
+
+	[Fact]
+	public void PointsUnlockEveryVehicleTypeTheyReach()
+	{
+		var host = Laps(Race(points: 9000), 2);
+		var unlocked = PersistenceManager.GetPlayerData().UnlockedVehicles.Select(v => v.VehicleType).ToArray();
+		Assert.Contains(VehicleType.Sprayer, unlocked);
+		Assert.Contains(VehicleType.Dozer, unlocked);
+		Assert.DoesNotContain(VehicleType.Combine, unlocked);
+		host.NoExceptions();
+	}
+
+	[Fact]
+	public void AnimalsSpawnByTheirDifficultyFlags()
+	{
+		Race();
+		Assert.DoesNotContain(Runtime.Objects, o => o.name == "Cow(Clone)");
+		var host = Laps(Race(level: TrackDifficultyLevel.Hard), 2);
+		Assert.Contains(Runtime.Objects, o => o.name == "Cow(Clone)");
+		Assert.True(Play.Find<GameOverController>().GameOverScreen.active);
+		host.NoExceptions();
+	}
+
+	[Fact]
+	public void TheLeaderboardButtonOpensTheLeaderboardFlowInTheMenu()
+	{
+		var host = Laps(Race(), 2).Run("tap GameOverController.LeaderBoardClicked", "wait 5");
+		Assert.Equal("scene MenuScene", host.Lines.Last(l => l.StartsWith("scene ")));
+		Assert.True(Play.Find<PlayerLoginController>().LoginScreen.active);
+	}
 }

@@ -1,5 +1,6 @@
 // Stand-in for the GameScene file (Farmer's Field), and the race-scene part it shares with CountryRoadScene.
 using System;
+using System.Linq;
 using UnityEngine;
 
 public static class GameSceneBuilder
@@ -13,8 +14,8 @@ public static class GameSceneBuilder
 		var animals = game._penaltyObstacleController = SceneBuilder.Add<PenaltyObstacleController>();
 		animals.ChickenPrefab = Animal("Chicken", "CK");
 		animals.CowPrefab = Animal("Cow", "CW");
-		animals.ChickenSpawnPoints = AnimalSpawnPoints("ChickenSpawnPoint", 3);
-		animals.CowSpawnPoints = AnimalSpawnPoints("CowSpawnPoint", 2);
+		animals.ChickenSpawnPoints = AnimalSpawnPoints("ChickenSpawnPoint", 3, true);
+		animals.CowSpawnPoints = AnimalSpawnPoints("CowSpawnPoint", 2, false);
 		game.TreeRocksMedium = new[] { new GameObject("TreeRocksMedium") };
 		game.TreeRocksHard = new[] { new GameObject("TreeRocksHard") };
 		SceneBuilder.Wire();
@@ -64,10 +65,14 @@ public static class GameSceneBuilder
 			typeof(HUDController).GetField(field).SetValue(hud, SceneBuilder.Add<MeshRenderer>(field).gameObject);
 		hud.OtherTractorObjectPrefab = Template("OtherTractor");
 		hud.FirstPersonSpeedometerPositions = new Vector3[9];
-		var place = SceneBuilder.Add<GameOverController>().Place = new PackedSprite[4];
-		for (int i = 0; i < 4; i++) place[i] = SceneBuilder.Add<PackedSprite>("Place" + (i + 1));
+		var gameOver = SceneBuilder.Add<GameOverController>();
+		gameOver.GameOverScreen = Template("GameOverScreen");
+		foreach (var field in typeof(GameOverController).GetFields().Where(f => f.FieldType == typeof(SpriteText)))
+			field.SetValue(gameOver, SceneBuilder.Child(gameOver.GameOverScreen, field.Name).AddComponent<SpriteText>());
+		gameOver.Place = new PackedSprite[4];
+		for (int i = 0; i < 4; i++) gameOver.Place[i] = SceneBuilder.Child(gameOver.GameOverScreen, "Place" + (i + 1)).AddComponent<PackedSprite>();
 		SceneBuilder.Add<InfoDisplayController>();
-		SceneBuilder.Add<GamePauseController>();
+		SceneBuilder.Add<GamePauseController>().GamePauseScreen = Template("GamePauseScreen");
 		var settings = SceneBuilder.Add<SettingsController>().VFXPanelManager = SceneBuilder.Add<UIPanelManager>("VFXPanelManager");
 		for (int i = 0; i < 2; i++) SceneBuilder.Child(settings.gameObject, "Panel" + i).AddComponent<UIPanel>().index = i;
 
@@ -152,14 +157,14 @@ public static class GameSceneBuilder
 		return template;
 	}
 
-	/// <summary>Spawn points used on every difficulty (the inspector's Easy, Medium and Hard flags), one animal each.</summary>
-	static PenaltyObstacleSpawnPoint[] AnimalSpawnPoints(string name, int count)
+	/// <summary>Spawn points, one animal each, with the inspector's Easy, Medium and Hard flags: Medium and Hard, and Easy if asked.</summary>
+	static PenaltyObstacleSpawnPoint[] AnimalSpawnPoints(string name, int count, bool easy)
 	{
 		var points = new PenaltyObstacleSpawnPoint[count];
 		for (int i = 0; i < count; i++)
 		{
 			points[i] = SceneBuilder.Add<PenaltyObstacleSpawnPoint>(name + (i + 1));
-			points[i].DifficultyLevels = new[] { true, true, true };
+			points[i].DifficultyLevels = new[] { easy, true, true };
 			points[i].EndPoint = new Vector3(5, 0, 0);
 		}
 		return points;
