@@ -87,6 +87,7 @@ public static class GameSceneBuilder
 		powerups.SuperStrengthSpawnPoints = PowerupSpawnPoints(PowerupType.SuperStrength, 1);
 		powerups.PointDoublerSpawnPoints = PowerupSpawnPoints(PowerupType.PointDoubler, 1);
 		powerups.PointCollectibleSpawnPoints = PowerupSpawnPoints(PowerupType.PointBag, 5);
+		Multiplayer(game);
 		return game;
 	}
 
@@ -116,6 +117,30 @@ public static class GameSceneBuilder
 			foreach (var ai in new[] { typeof(AIDriverController), typeof(AIDriverMotor), typeof(AIMotorMapping), typeof(AIRespawnController) }) go.AddComponent(ai);
 		go.active = false;
 		return go;
+	}
+
+	/// <summary>Multiplayer: the vehicle manager's player, network and AI templates of each type, each with its network controller and name tag.</summary>
+	static void Multiplayer(GameController game)
+	{
+		var manager = game.mpVehicleManager = SceneBuilder.Add<MultiplayerVehicleManager>();
+		var prefix = new[] { "Combine", "ATV", "Large", "Garden", "Medium", "Skidsteer", "Gator", "Sprayer", "Dozer" };
+		foreach (VehicleType type in Enum.GetValues(typeof(VehicleType)))
+			foreach (var kind in new[] { "Player", "Network", "AI" })
+			{
+				var vehicle = kind == "Network" ? Template("Network" + type) : Vehicle(type, kind == "Player");
+				vehicle.name = kind + type;
+				var network = vehicle.AddComponent<NetworkVehicleController>();
+				network.BodyGameObject = vehicle.transform.Find("Body")?.gameObject ?? SceneBuilder.Child(vehicle, "Body");
+				if (kind == "Network") SceneBuilder.Child(network.BodyGameObject, type + "Body").AddComponent<MeshRenderer>();
+				network.NameDisplayController = SceneBuilder.Child(vehicle, "NameDisplay").AddComponent<NameDisplayController>();
+				network.NameDisplayController.PlayerNameText = SceneBuilder.Child(network.NameDisplayController.gameObject, "PlayerNameText").AddComponent<SpriteText>();
+				typeof(MultiplayerVehicleManager).GetField(prefix[(int)type - 1] + kind + "Prefab").SetValue(manager, vehicle);
+			}
+		var results = SceneBuilder.Add<MultiPlayerResultsController>();
+		results.PlayerListItemPrefab = Template("ResultListItem");
+		results.PlayerListItemPrefab.AddComponent<MultiPlayerResultDataController>().Star = SceneBuilder.Child(results.PlayerListItemPrefab, "Star");
+		results.PlayerListItemPrefab.transform.Find("Star").gameObject.AddComponent<iTweenEvent>();
+		results.RaceAgainButton = SceneBuilder.Add<UIButton>("RaceAgainButton").gameObject;
 	}
 
 	static GameObject Template(string name, string tag = "Untagged")
