@@ -27,6 +27,7 @@ public class AdvertisementManager : MonoBehaviour
 	{
 		_webServiceManager = (WebServicesManager)this.gameObject.GetComponentInChildren(typeof(WebServicesManager));
 		_webServiceManager.WebServiceResponseObtained += new WebServicesManager.WebServiceResponseObtainedDelegate(WebServicesManager_WebServiceResponseObtained);
+		GetAdvertisementsFromServer();
 	}
 
 	/// <summary>
@@ -95,6 +96,7 @@ public class AdvertisementManager : MonoBehaviour
 				break;
 			}
 			if ("GET_ADVERTISEMENT_IMAGE" == eventArgs.Operation && erroMessge != string.Empty) {
+				_advertisementIdList.RemoveAt(0);
 				AdvertisementImageResult advertisementImageResult = null;
 				UpdateAdvertisementImage(advertisementImageResult);
 			}
@@ -163,8 +165,7 @@ public class AdvertisementManager : MonoBehaviour
 	/// <param name="gameLevel">Gets all advertisements which are active for the provided game level.</param>
 	public Advertisement[] GetActiveAdvertisements(GameLevel gameLevel)
 	{
-		Advertisement[] advertisementArray = new Advertisement[0];
-		return advertisementArray;
+		return PersistenceManager.GetActiveAdvertisements(gameLevel.ToString());
 	}
 	/// <summary>
 	/// Updates the advertisement display time.

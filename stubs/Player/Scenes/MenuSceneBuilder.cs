@@ -7,7 +7,10 @@ public static class MenuSceneBuilder
 	{
 		var camera = SceneBuilder.Add<Camera>("Main Camera").gameObject;
 		camera.tag = "MainCamera";
-		SceneBuilder.Add<MenuSceneController>().MainCamera = camera;
+		var menuScene = SceneBuilder.Add<MenuSceneController>();
+		menuScene.MainCamera = camera;
+		menuScene.MenuBarnAddPlanes = new[] { SceneBuilder.Add<MeshRenderer>("MenuBarnAddPlane").gameObject };
+		menuScene.MenuBarnAddPlanes[0].active = false;
 		SceneBuilder.Add<MenuController>().MainCamera = camera;
 		SceneBuilder.Add<GameMessageController>();
 		var webServices = SceneBuilder.Add<WebServicesManager>();
