@@ -26,19 +26,29 @@ public class AdTests
 	static UnityEngine.GameObject BarnPlane => Play.Find<MenuSceneController>().MenuBarnAddPlanes[0];
 
 	[Fact]
-	public void ActiveAdsAreStoredShownInTheMenuAndTheirDisplayRecordedWhenTheMenuIsLeft()
+	public void ActiveAdsAreStoredShownInTheMenuAndOnTheTrackAndTheirDisplayRecordedWhenEachSceneIsLeft()
 	{
 		WithService(service =>
 		{
+			service.Ads[1].ActiveTo = "2099-01-01T00:00:00";
 			var host = Play.Start().Run("wait 4");
 			var stored = PersistenceManager.GetAllAdvertisements();
-			Assert.Equal(new long[] { 11 }, stored.Select(a => a.AdvertisementId));
-			Assert.NotEmpty(stored[0].ImageData);
+			Assert.Equal(new long[] { 11, 12 }, stored.Select(a => a.AdvertisementId));
+			Assert.All(stored, a => Assert.NotEmpty(a.ImageData));
 			Assert.True(BarnPlane.active);
 			Assert.NotNull(BarnPlane.renderer.material.mainTexture);
 			host.Run("tap MenuController.RaceMenuItemSelected", "wait 3", "tap VehicleSelectionController.NextScreenButtonSelected", "wait 3",
-				"tap TrackSelectionController.NextScreenButtonSelected", "wait 1").NoExceptions();
+				"tap TrackSelectionController.NextButtonSelected", "wait 1", "tap TrackSelectionController.NextScreenButtonSelected", "wait 1");
 			Assert.NotEqual("", PersistenceManager.GetAllAdvertisements()[0].LastDisplayed);
+			host.Run("wait 20", "click", "wait 6.5");
+			Assert.Contains("scene CountryRoadScene", host.Lines);
+			var board = Play.Find<GameSceneController>().CountryRoadBillBoardAddPlanes[0];
+			Assert.True(board.active);
+			Assert.NotNull(board.renderer.sharedMaterial.mainTexture);
+			Assert.Equal("", PersistenceManager.GetAllAdvertisements()[1].LastDisplayed);
+			for (int i = 1; i <= GameSceneBuilder.Checkpoints; i++) host.Run("trigger CP" + i);
+			host.Run("trigger CP1", "wait 1").NoExceptions();
+			Assert.NotEqual("", PersistenceManager.GetAllAdvertisements()[1].LastDisplayed);
 		});
 	}
 

@@ -31,6 +31,13 @@ public static class GameSceneBuilder
 		var camera = SceneBuilder.Add<Camera>("Main Camera");
 		camera.tag = "MainCamera";
 		SceneBuilder.Add<GameSceneController>().LoadingScreen = SceneBuilder.Add<PackedSprite>("LoadingScreen").gameObject;
+		foreach (var boards in typeof(GameSceneController).GetFields())
+			if (boards.Name.StartsWith(track.ToString()) && boards.Name.EndsWith("AddPlanes"))
+			{
+				var plane = SceneBuilder.Add<MeshRenderer>(boards.Name).gameObject;
+				plane.active = false;
+				boards.SetValue(Runtime.Find<GameSceneController>(), new[] { plane });
+			}
 		var game = SceneBuilder.Add<GameController>();
 		game.CameraGameObject = camera.gameObject;
 		game._vehicleCameraController = camera.gameObject.AddComponent<VehicleCameraController>();
