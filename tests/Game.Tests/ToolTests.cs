@@ -40,8 +40,12 @@ public class ToolTests
 	[Fact]
 	public void MultiplayerTesterStartsListening()
 	{
-		Play.Start("MultiplayerTester").Run("wait 1").NoExceptions();
+		var host = Play.Start("MultiplayerTester").Run("wait 1");
 		Assert.Equal("Waiting...", Play.Find<MultiplayerTester>().Field("_status"));
+		Play.Find<MultiplayerGameManager>().StartServer(TrackType.CountryRoad, TrackDifficultyLevel.Easy, 2, "Tester", VehicleType.ATV, VehicleColor.FirstColor, false);
+		host.Run("wait 1").NoExceptions();
+		Assert.StartsWith("Server Started ", (string)Play.Find<MultiplayerTester>().Field("_status"));
+		UnityEngine.Network.Disconnect();
 	}
 
 	[Fact]
