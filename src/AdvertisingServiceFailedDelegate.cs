@@ -1,3 +1,1 @@
-using System;
-
 public delegate void AdvertisingServiceFailedDelegate(object sender, ServiceFailedEventArgs eventArgs);

@@ -1,3 +1,1 @@
-using System;
-
 public delegate void BrowsingForServiceFailedDelegate(object sender, ServiceFailedEventArgs eventArgs);

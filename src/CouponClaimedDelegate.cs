@@ -1,3 +1,1 @@
-using System;
-
 public delegate void CouponClaimedDelegate(object sender, CouponClaimedEventArgs eventArgs);

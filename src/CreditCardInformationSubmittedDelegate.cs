@@ -1,3 +1,1 @@
-using System;
-
 public delegate void CreditCardInformationSubmittedDelegate(object sender, CreditCardPurchaseEventArgs eventArgs);
