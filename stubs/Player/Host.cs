@@ -14,6 +14,8 @@ public class Host
 	readonly Stopwatch _clock = Stopwatch.StartNew();
 	long _frames;
 	bool _quit;
+	/// <summary>Vehicles driving to the trigger they entered, with the frames left, so the peers' copies follow them.</summary>
+	readonly Dictionary<Transform, (Vector3 to, int left)> _drives = new Dictionary<Transform, (Vector3, int)>();
 
 	public List<string> Lines { get; } = new List<string>();
 	public bool Quit => _quit || Runtime.QuitRequested;
@@ -58,6 +60,9 @@ public class Host
 
 	void Frame()
 	{
+		foreach (var (t, (to, left)) in _drives.ToList())
+			if (left == 0 || !t) _drives.Remove(t);
+			else { t.position = Vector3.Lerp(t.position, to, 1f / left); _drives[t] = (to, left - 1); }
 		Runtime.Frame();
 		_frames++;
 		if (!_paced) return;
@@ -109,6 +114,7 @@ public class Host
 		var other = Named(objectName);
 		var vehicle = vehicleName is null ? PlayerVehicle() : Named(vehicleName);
 		if (!other || !vehicle) { Runtime.Print($"exception: ArgumentException: no object {(other ? vehicleName ?? "player vehicle" : objectName)}"); return; }
+		if (message == "OnTriggerEnter") _drives[vehicle.transform] = (other.transform.position, 25);
 		Runtime.QueueMessage(vehicle, message, Contact(other, message));
 		Runtime.QueueMessage(other, message, Contact(vehicle, message));
 	}
