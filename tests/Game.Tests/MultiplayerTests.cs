@@ -48,6 +48,35 @@ public class MultiplayerTests
 
 	static List<MultiplayerClientMetadata> Players => Play.Find<MultiplayerGameManager>().ConnectedPlayers;
 
+	/// <summary>Both peers in the race: the client joined from the found list, the countdown over.</summary>
+	static (Host, Peer) StartRace()
+	{
+		var host = StartHosting();
+		var client = new Peer(Join + "|set ServerSelectionController.ItemList 0|tap ServerSelectionController.JoinButtonSelected");
+		Until(host, () => Players.Count == 2);
+		host.Run("tap ConnectedPlayersController.RaceButtonSelected");
+		Until(host, () => host.Lines.Contains("text LapText: 1") && client.Lines.Contains("text LapText: 1"));
+		return (host, client);
+	}
+
+
+
+	[Fact]
+	public void PauseAndResumeOnTheClientReachTheHost()
+	{
+		var (host, client) = StartRace();
+		using var _ = client;
+		var pause = Play.Find<GamePauseController>();
+		client.Send("tap HUDController.PauseButtonSelected");
+		Until(host, () => pause.IsVisible);
+		Assert.True(pause.Restartbutton.controlIsEnabled);
+		Assert.True(pause.MultiPlayerPauseAlert.active);
+		client.Send("tap GamePauseController.ResumeButtonSelected");
+		Until(host, () => !pause.IsVisible);
+		host.NoExceptions();
+	}
+
+
 	[Fact]
 	public void AClientJoinsFromTheFoundListAndTheHostStartsTheRace()
 	{
