@@ -59,7 +59,27 @@ public class MultiplayerTests
 		return (host, client);
 	}
 
+	static string[] Results(IEnumerable<string> lines) => lines.Where(l => l.StartsWith("text SlNoText") || l.StartsWith("text NameText") || l.StartsWith("text RaceTimeText")).ToArray();
 
+	[Fact]
+	public void BothPeersRaceToTheFinishTheHostSeesTheClientMoveRanksThemAndBothShowTheSameResults()
+	{
+		var (host, client) = StartRace();
+		using var _ = client;
+		const string copy = " NetworkGardenTractor(Clone)";
+		var laps = Enumerable.Range(0, 16).Select(i => $"trigger CP{i % 8 + 1}").ToArray();
+		var copied = UnityEngine.Runtime.Objects.First(o => o.name == copy.Trim()).transform;
+		client.Send("trigger CP1");
+		Until(host, () => copied.position.z > 10);
+		host.Run(laps[0] + copy, laps[1] + copy);
+		Until(host, () => client.Lines.Contains("text PositionText: 1"));
+		host.Run(laps.Concat(laps.Skip(2).Select(t => t + copy)).ToArray());
+		Until(host, () => Results(client.Lines).Length == 6);
+		Assert.Equal(Results(host.Lines).TakeLast(6), Results(client.Lines));
+		Assert.Equal(new[] { "text SlNoText: 1", "text SlNoText: 2" }, Results(client.Lines).Where(l => l.Contains("SlNo")));
+		host.NoExceptions();
+		Assert.DoesNotContain(client.Lines, l => l.StartsWith("exception"));
+	}
 
 	[Fact]
 	public void PauseAndResumeOnTheClientReachTheHost()
