@@ -61,11 +61,9 @@ public class MultiplayerTests
 
 	static string[] Results(IEnumerable<string> lines) => lines.Where(l => l.StartsWith("text SlNoText") || l.StartsWith("text NameText") || l.StartsWith("text RaceTimeText")).ToArray();
 
-	[Fact]
-	public void BothPeersRaceToTheFinishTheHostSeesTheClientMoveRanksThemAndBothShowTheSameResults()
+	/// <summary>The client's copy on the host follows it; both peers drive two laps (the host also triggers the copy's checkpoints, as its physics would).</summary>
+	static void RaceToTheFinish(Host host, Peer client)
 	{
-		var (host, client) = StartRace();
-		using var _ = client;
 		const string copy = " NetworkGardenTractor(Clone)";
 		var laps = Enumerable.Range(0, 16).Select(i => $"trigger CP{i % 8 + 1}").ToArray();
 		var copied = UnityEngine.Runtime.Objects.First(o => o.name == copy.Trim()).transform;
@@ -75,10 +73,35 @@ public class MultiplayerTests
 		Until(host, () => client.Lines.Contains("text PositionText: 1"));
 		host.Run(laps.Concat(laps.Skip(2).Select(t => t + copy)).ToArray());
 		Until(host, () => Results(client.Lines).Length == 6);
+	}
+
+	[Fact]
+	public void BothPeersRaceToTheFinishShowTheSameResultsAndTheHostIsToldWhenTheClientLeaves()
+	{
+		var (host, client) = StartRace();
+		using var _ = client;
+		RaceToTheFinish(host, client);
 		Assert.Equal(Results(host.Lines).TakeLast(6), Results(client.Lines));
 		Assert.Equal(new[] { "text SlNoText: 1", "text SlNoText: 2" }, Results(client.Lines).Where(l => l.Contains("SlNo")));
+		client.Send("tap MultiPlayerResultsController.MultiPlayerMenuButtonClicked");
+		Until(host, () => host.Lines.Contains("text Message: A Player has left the game. This game will be aborted."));
+		Until(host, () => client.Lines.Count(l => l == "scene MenuScene") == 2);
 		host.NoExceptions();
 		Assert.DoesNotContain(client.Lines, l => l.StartsWith("exception"));
+	}
+
+	[Fact]
+	public void TheHostsRaceAgainRestartsBothPeers()
+	{
+		var (host, client) = StartRace();
+		using var _ = client;
+		RaceToTheFinish(host, client);
+		var (hostMark, clientMark) = (host.Lines.Count, client.Lines.Length);
+		host.Run("tap MultiPlayerResultsController.MultiPlayerRaceAgainButtonClicked");
+		const string clockRuns = "text LapTimeText: 00:00:01";
+		Until(host, () => host.Lines.Skip(hostMark).Contains(clockRuns) && client.Lines.Skip(clientMark).Contains(clockRuns));
+		Assert.True((bool)Play.Find<GameController>().Field("_isGameInProgress"));
+		host.NoExceptions();
 	}
 
 	[Fact]
