@@ -86,7 +86,6 @@ public class MenuSceneController : MonoBehaviour {
 		_leaderBoardController.PlayerData = _appController.CurrentPlayer;
 		_playerLoginController = (PlayerLoginController)FindObjectOfType (typeof(PlayerLoginController));
 		_playerLoginController.ScreenDismissed += new ScreenDismissedDelegate(HandleScreenDismissed);	
-		_playerLoginController.SignupClicked += new SignupClickedDelegate(PlayerLoginController_SignUpClicked);
 		_playerLoginController.PlayerAuthenticated += new PlayerAuthenticatedDelegate(PlayerLoginController_PlayerAuthenticated);
 		_playerLoginController.PlayerData = _appController.CurrentPlayer;
 
@@ -591,9 +590,6 @@ public class MenuSceneController : MonoBehaviour {
 
 	private void PlayerRegistrationController_PlayerProfileUpdated(object sender, PlayerRegistrationEventArgs eventArgs){
 		PersistenceManager.SavePlayerData(_appController.CurrentPlayer);
-	}
-
-	private void PlayerLoginController_SignUpClicked(object sender, EventArgs eventArgs){
 	}
 
 	private void PlayerLoginController_PlayerAuthenticated(object sender, PlayerLoginEventArgs eventArgs){

@@ -9,10 +9,6 @@ public class ObstacleVehicleController : MonoBehaviour {
 	private Quaternion _startRotation;
 	private bool _isRunning;
 
-	public bool IsRunning {
-		get { return _isRunning; }
-	}
-
 	private void Start() {
 		_startPosition = transform.position;
 		_startRotation = transform.rotation;

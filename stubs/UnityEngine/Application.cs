@@ -7,7 +7,6 @@ namespace UnityEngine
 	public static class Application
 	{
 		public static int loadedLevel = -1;
-		public static string loadedLevelName;
 		public static bool isPlaying = true;
 		public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		public static string persistentDataPath =>

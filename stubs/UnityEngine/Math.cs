@@ -117,8 +117,7 @@ namespace UnityEngine
 
 	public static class Random
 	{
-		static System.Random random = new System.Random();
-		public static int seed { set => random = new System.Random(value); }
+		static readonly System.Random random = new System.Random();
 		public static int Range(int min, int max) => max > min ? random.Next(min, max) : min;
 		public static float Range(float min, float max) => min + (float)random.NextDouble() * (max - min);
 	}

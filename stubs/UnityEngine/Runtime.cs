@@ -49,7 +49,6 @@ namespace UnityEngine
 			clock = frame = 0;
 			building = mouseDown = clicked = loadedOnce = QuitRequested = false;
 			Application.loadedLevel = -1;
-			Application.loadedLevelName = null;
 		}
 
 		public static void Click() => clicked = true;
@@ -106,7 +105,6 @@ namespace UnityEngine
 			if (!scenes.TryGetValue(name, out var scene)) { Print($"exception: ArgumentException: Level '{name}' is not in the build"); return; }
 			foreach (var go in objects.Where(o => o.transform.parent is null && !o.kept).ToList()) DestroyNow(go);
 			Application.loadedLevel = scene.index;
-			Application.loadedLevelName = name;
 			Print("scene " + name);
 			building = true;
 			try { scene.build?.Invoke(); }

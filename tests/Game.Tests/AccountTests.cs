@@ -2,8 +2,6 @@ extern alias svc;
 using System;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using Xunit;
 using Service = svc::GameService.GameServiceHost;
 
@@ -17,22 +15,12 @@ public class AccountTests : IDisposable
 
 	public AccountTests()
 	{
-		// A fresh copy of the seed each test; its e-mails get a top-level domain the game's e-mail check accepts (2-4 letters).
-		var data = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N") + ".json");
-		Directory.CreateDirectory(Path.GetDirectoryName(data));
-		File.WriteAllText(data, File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "data.json")));
-		var listener = new TcpListener(IPAddress.Loopback, 0);
-		listener.Start();
-		int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-		listener.Stop();
-		_service = Service.Start(port, data);
-		Environment.SetEnvironmentVariable("WWW_ORIGIN", "http://127.0.0.1:" + port);
+		_service = Play.StartService();
 	}
 
 	public void Dispose()
 	{
-		_service.Stop();
-		Environment.SetEnvironmentVariable("WWW_ORIGIN", null);
+		Play.StopService(_service);
 	}
 
 	static string[] Form(string name, string user, string email, string password, string zip) => new[] {

@@ -2,33 +2,18 @@ extern alias svc;
 using System;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using Xunit;
-using Service = svc::GameService.GameServiceHost;
 
 public class AdTests
 {
 	static string NewDataDir() => Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
-
-	static void WithService(Action<Service> run)
-	{
-		var listener = new TcpListener(IPAddress.Loopback, 0);
-		listener.Start();
-		var port = ((IPEndPoint)listener.LocalEndpoint).Port;
-		listener.Stop();
-		var service = Service.Start(port, Path.Combine(AppContext.BaseDirectory, "data.json"));
-		Environment.SetEnvironmentVariable("WWW_ORIGIN", "http://127.0.0.1:" + port);
-		try { run(service); }
-		finally { service.Stop(); Environment.SetEnvironmentVariable("WWW_ORIGIN", null); }
-	}
 
 	static UnityEngine.GameObject BarnPlane => Play.Find<MenuSceneController>().MenuBarnAddPlanes[0];
 
 	[Fact]
 	public void ActiveAdsAreStoredShownInTheMenuAndOnTheTrackAndTheirDisplayRecordedWhenEachSceneIsLeft()
 	{
-		WithService(service =>
+		Play.WithService(service =>
 		{
 			service.Ads[1].ActiveTo = "2099-01-01T00:00:00";
 			var host = Play.Start().Run("wait 4");
@@ -55,7 +40,7 @@ public class AdTests
 	[Fact]
 	public void TheNextStartDropsDeletedAndExpiredAdsReplacesModifiedOnesAndAddsNewOnes()
 	{
-		WithService(service =>
+		Play.WithService(service =>
 		{
 			var dataDir = NewDataDir();
 			service.Ads[1].ActiveTo = "2099-01-01T00:00:00";
@@ -88,7 +73,7 @@ public class AdTests
 	[Fact]
 	public void AFailedImageDownloadIsNotAskedForAgain()
 	{
-		WithService(service =>
+		Play.WithService(service =>
 		{
 			var host = Play.Start();
 			Environment.SetEnvironmentVariable("WWW_ORIGIN", "http://127.0.0.1:1");

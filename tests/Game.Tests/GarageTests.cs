@@ -1,10 +1,7 @@
-extern alias svc;
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using com.dormetecllc.fastlinedormetec.inappbilling;
 using Xunit;
 
@@ -90,12 +87,7 @@ public class GarageTests
 	[Fact]
 	public void APaidPackIsCreditedOnceSavedAndSynced()
 	{
-		var listener = new TcpListener(IPAddress.Loopback, 0);
-		listener.Start();
-		var port = ((IPEndPoint)listener.LocalEndpoint).Port;
-		listener.Stop();
-		var service = svc::GameService.GameServiceHost.Start(port, Path.Combine(AppContext.BaseDirectory, "data.json"));
-		Environment.SetEnvironmentVariable("WWW_ORIGIN", "http://127.0.0.1:" + port);
+		var service = Play.StartService();
 		try
 		{
 			var host = Garage(playerId: "3f2504e04f8911d39a0c0305e82c3301").Run("tap VehicleSelectionController.FastBucksButtonSelected", "wait 1");
@@ -116,8 +108,7 @@ public class GarageTests
 		finally
 		{
 			InAppBillingHelper.Paid = false;
-			Environment.SetEnvironmentVariable("WWW_ORIGIN", null);
-			service.Stop();
+			Play.StopService(service);
 		}
 	}
 

@@ -1,6 +1,9 @@
+extern alias svc;
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -15,6 +18,30 @@ public static class Play
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", dataDir);
 		if (Environment.GetEnvironmentVariable("WWW_ORIGIN") is null) Environment.SetEnvironmentVariable("WWW_ORIGIN", "http://127.0.0.1:1");
 		return new Host(scene);
+	}
+
+	/// <summary>Starts the game service stand-in on a free port of this machine and points the game's web requests at it.</summary>
+	public static svc::GameService.GameServiceHost StartService()
+	{
+		var listener = new TcpListener(IPAddress.Loopback, 0);
+		listener.Start();
+		var port = ((IPEndPoint)listener.LocalEndpoint).Port;
+		listener.Stop();
+		Environment.SetEnvironmentVariable("WWW_ORIGIN", "http://127.0.0.1:" + port);
+		return svc::GameService.GameServiceHost.Start(port, Path.Combine(AppContext.BaseDirectory, "data.json"));
+	}
+
+	public static void StopService(svc::GameService.GameServiceHost service)
+	{
+		service.Stop();
+		Environment.SetEnvironmentVariable("WWW_ORIGIN", null);
+	}
+
+	public static void WithService(Action<svc::GameService.GameServiceHost> run)
+	{
+		var service = StartService();
+		try { run(service); }
+		finally { StopService(service); }
 	}
 
 	public static Host Run(this Host host, params string[] commands)

@@ -1,10 +1,7 @@
-extern alias svc;
 using System;
 using System.Collections;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Threading;
 using Xunit;
 
@@ -51,20 +48,13 @@ public class ToolTests
 	[Fact]
 	public void WebServiceTestCallerTakesTheServiceAnswer()
 	{
-		var listener = new TcpListener(IPAddress.Loopback, 0);
-		listener.Start();
-		var port = ((IPEndPoint)listener.LocalEndpoint).Port;
-		listener.Stop();
-		var service = svc::GameService.GameServiceHost.Start(port, Path.Combine(AppContext.BaseDirectory, "data.json"));
-		Environment.SetEnvironmentVariable("WWW_ORIGIN", "http://127.0.0.1:" + port);
-		try
+		Play.WithService(service =>
 		{
 			var host = Play.Start("WebServiceTestCaller");
 			WebServiceResponseEventArgs answer = null;
 			Play.Find<WebServicesManager>().WebServiceResponseObtained += (sender, e) => answer = e;
 			host.Run("tap WebServicesManager.GetAllMessages", "wait 0.5").NoExceptions();
 			Assert.Equal(WebServiceResponseType.Success, answer.ResponseType);
-		}
-		finally { service.Stop(); Environment.SetEnvironmentVariable("WWW_ORIGIN", null); }
+		});
 	}
 }
