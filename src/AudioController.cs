@@ -64,6 +64,7 @@ public class AudioController : MonoBehaviour
 				break;
 			}
 			case 3:
+			case 4:
 			{
 				PlayMusicAudioClip(AudioClipItem.GameMusic, true); 
 				break;

@@ -141,6 +141,7 @@ public class ServerSelectionController : MonoBehaviour {
 		int serverListSize = serverList.Length;
 		
 		ItemList.ClearList(true);
+		DisableJoinButton();
 		
 		if(serverListSize == 0) {
 			

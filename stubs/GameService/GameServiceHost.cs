@@ -162,5 +162,5 @@ public class GameServiceHost
 		catch (Exception) { return null; }
 	}
 
-	static bool SameMail(string a, string b) => string.Equals(a, b, StringComparison.OrdinalIgnoreCase);
+	static bool SameMail(string a, string b) => !string.IsNullOrEmpty(a) && string.Equals(a, b, StringComparison.OrdinalIgnoreCase);
 }

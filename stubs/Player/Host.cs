@@ -84,7 +84,13 @@ public class Host
 
 	void Tap(string path)
 	{
-		try { var (c, method) = Member(path); Runtime.Call(c, method); }
+		try
+		{
+			var (c, method) = Member(path);
+			// A disabled button invokes nothing.
+			if (Runtime.Objects.Select(o => o.GetComponent<UIButton>()).Any(b => b != null && b.scriptWithMethodToInvoke == c && b.methodToInvoke == method && !b.controlIsEnabled)) return;
+			Runtime.Call(c, method);
+		}
 		catch (Exception e) { Runtime.Report(e); }
 	}
 

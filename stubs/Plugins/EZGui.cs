@@ -67,6 +67,8 @@ public class UIButton : AutoSpriteControlBase
 	public POINTER_INFO.INPUT_EVENT whenToInvoke = POINTER_INFO.INPUT_EVENT.TAP;
 	public float delay;
 	public bool repeat;
+	public MonoBehaviour scriptWithMethodToInvoke;
+	public string methodToInvoke;
 	public CONTROL_STATE controlState { get; private set; }
 	public override void SetState(int index) { controlState = (CONTROL_STATE)index; }
 }

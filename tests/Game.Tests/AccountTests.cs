@@ -47,12 +47,13 @@ public class AccountTests : IDisposable
 	static string[] Shown(Host host, string name) => host.Lines.Where(l => l.StartsWith($"text {name}: ")).Select(l => l.Substring(l.IndexOf(": ") + 2)).ToArray();
 
 	[Fact]
-	public void RegisterSavesTheIdAndOpensTheLeaderboard()
+	public void RegisterWithoutAnEmailSavesTheIdAndOpensTheLeaderboard()
 	{
+		_service.Players.Single(p => p.UserName == "bob").Email = "";
 		var host = Play.Start().Run(ToRegister).Run("tap PlayerRegistrationController.GenderNextButtonSelected")
-			.Run(Form("Dave Hill", "dave", "dave@example.com", "dave123", "40004")).Run("tap PlayerRegistrationController.RegisterButtonSelected", "wait 6");
+			.Run(Form("Dave Hill", "dave", "", "dave123", "40004")).Run("tap PlayerRegistrationController.RegisterButtonSelected", "wait 6");
 		var dave = _service.Players.Single(p => p.UserName == "dave");
-		Assert.Equal(("Dave Hill", "dave@example.com", "Female"), (dave.PlayerName, dave.Email, dave.Gender));
+		Assert.Equal(("Dave Hill", "", "Female"), (dave.PlayerName, dave.Email, dave.Gender));
 		Assert.Equal(dave.Id, PersistenceManager.GetPlayerData().Id);
 		Assert.Equal(new[] { "alice", "bob", "carol", "dave" }, Shown(host, "NameText"));
 		Assert.Equal("4", Shown(host, "MyPosition").Last());

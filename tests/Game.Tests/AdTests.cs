@@ -15,10 +15,9 @@ public class AdTests
 	{
 		Play.WithService(service =>
 		{
-			service.Ads[1].ActiveTo = "2099-01-01T00:00:00";
 			var host = Play.Start().Run("wait 4");
 			var stored = PersistenceManager.GetAllAdvertisements();
-			Assert.Equal(new long[] { 11, 12 }, stored.Select(a => a.AdvertisementId));
+			Assert.Equal(new long[] { 11, 12, 13 }, stored.Select(a => a.AdvertisementId));
 			Assert.All(stored, a => Assert.NotEmpty(a.ImageData));
 			Assert.True(BarnPlane.active);
 			Assert.NotNull(BarnPlane.renderer.material.mainTexture);
@@ -43,21 +42,20 @@ public class AdTests
 		Play.WithService(service =>
 		{
 			var dataDir = NewDataDir();
-			service.Ads[1].ActiveTo = "2099-01-01T00:00:00";
 			Play.Start(dataDir: dataDir).Run("wait 1");
-			Assert.Equal(new long[] { 11, 12 }, PersistenceManager.GetAllAdvertisements().Select(a => a.AdvertisementId));
+			Assert.Equal(new long[] { 11, 12, 13 }, PersistenceManager.GetAllAdvertisements().Select(a => a.AdvertisementId));
 			service.Ads[0].LastModified = "2013-07-01T10:00:00";
 			service.Ads[0].Title = "Seed Co Summer";
 			service.Ads[1].ActiveTo = "2014-01-01T00:00:00";
-			service.Ads.Add(new svc::GameService.Ad { Id = 13, Title = "Feed", Customer = "Feed Ltd", GameLevel = "FARMERSFIELD", Location = "WATERTANK",
+			service.Ads.Add(new svc::GameService.Ad { Id = 14, Title = "Hay", Customer = "Hay Ltd", GameLevel = "FARMERSFIELD", Location = "BARN",
 				ActiveFrom = "2013-01-01T00:00:00", ActiveTo = "2099-01-01T00:00:00", LastModified = "2013-06-01T10:00:00", Image = service.Ads[0].Image });
 			Play.Start(dataDir: dataDir).Run("wait 1").NoExceptions();
 			var stored = PersistenceManager.GetAllAdvertisements();
-			Assert.Equal(new[] { (11L, "Seed Co Summer"), (13L, "Feed") }, stored.Select(a => (a.AdvertisementId, a.Title)));
+			Assert.Equal(new[] { (11L, "Seed Co Summer"), (13L, "Feed"), (14L, "Hay") }, stored.Select(a => (a.AdvertisementId, a.Title)));
 			Assert.All(stored, a => Assert.NotEmpty(a.ImageData));
 			service.Ads.RemoveAt(0);
 			Play.Start(dataDir: dataDir).Run("wait 1");
-			Assert.Equal(new long[] { 13 }, PersistenceManager.GetAllAdvertisements().Select(a => a.AdvertisementId));
+			Assert.Equal(new long[] { 13, 14 }, PersistenceManager.GetAllAdvertisements().Select(a => a.AdvertisementId));
 		});
 	}
 
@@ -80,7 +78,7 @@ public class AdTests
 			int imageAnswers = 0;
 			Play.Find<AdvertisementManager>().GetComponentInChildren<WebServicesManager>().WebServiceResponseObtained += (sender, e) => imageAnswers += e.Operation == "GET_ADVERTISEMENT_IMAGE" ? 1 : 0;
 			host.Run("wait 2");
-			Assert.Equal(1, imageAnswers);
+			Assert.Equal(service.Ads.Count, imageAnswers);
 		});
 	}
 }

@@ -124,14 +124,16 @@ public class GarageTests
 	}
 
 	[Fact]
-	public void AClaimedCouponCreditsItsFastBucks()
+	public void ANewDevicesCouponCreditsItsFastBucksOnce()
 	{
-		var host = Garage(coupons: "[{\"couponCode\":\"FAST5\",\"couponFastbucksValue\":5000,\"couponClaimed\":false}]").Run(
-			"tap VehicleSelectionController.CouponButtonSelected", "set CouponController.CouponText fast5", "tap CouponController.OkButtonSelected");
-		Assert.Contains("text Message: $ 5000 Fastbucks credited", host.Lines);
-		Assert.Contains("\"fastbucks\":5000.0", Saved("PlayerData"));
-		Assert.Contains("\"couponClaimed\":true", Saved("Coupons"));
+		string[] claim = { "tap VehicleSelectionController.CouponButtonSelected", "set CouponController.CouponText harvest500", "tap CouponController.OkButtonSelected" };
+		var host = Garage().Run(claim);
+		Assert.Contains("text Message: $ 500 Fastbucks credited", host.Lines);
+		Assert.Contains("\"fastbucks\":500.0", Saved("PlayerData"));
 		Assert.False(Play.Find<CouponController>().CouponScreen.active);
+		host.Run("tap GameMessageController.DissmissAlertScreen", "wait 1").Run(claim);
+		Assert.Equal("text Message: Invalid Coupon Code", host.Lines.Last(l => l.StartsWith("text Message")));
+		Assert.Contains("\"fastbucks\":500.0", Saved("PlayerData"));
 		host.NoExceptions();
 	}
 

@@ -16,6 +16,7 @@ public class MenuTests
 		Assert.True(Shown(Play.Find<HelpController>().HelpScreen));
 		host.Run("tap HelpController.CloseButtonSelected", "wait 4");
 		Assert.True((bool)Play.Find<MenuController>().Field("_isActive"));
+		Assert.True(Play.Find<MenuController>().MainMenuGUI.active);
 		host.Run("tap MenuController.MultiplayerMenuItemSelected", "wait 1");
 		Assert.True(Play.Find<AppController>().IsMultiplayer);
 		Assert.True(Shown(Play.Find<MultiplayerNodeTypeSelectionController>().MultiplayerNodeTypeSelectionScreen));

@@ -9,6 +9,7 @@ using Xunit;
 public class MultiplayerTests
 {
 	const string Join = "wait 4|tap MenuController.MultiplayerMenuItemSelected|wait 1|tap MultiplayerNodeTypeSelectionController.JoinButtonSelected|wait 1|tap VehicleSelectionController.NextScreenButtonSelected|wait 3";
+	const string Hosting = "wait 4|tap MenuController.MultiplayerMenuItemSelected|wait 1|tap MultiplayerNodeTypeSelectionController.HostButtonSelected|wait 1|tap VehicleSelectionController.NextScreenButtonSelected|wait 1|tap TrackSelectionController.NextScreenButtonSelected|wait 1";
 	const string Manual = "tap ServerSelectionController.AdvancedButtonSelected|wait 1|set ManualServerSelectionController.IPAddressField 127.0.0.1|set ManualServerSelectionController.PortField 49152|tap ManualServerSelectionController.JoinButtonSelected";
 
 	/// <summary>A second Player process on its own data folder, fed commands on standard input.</summary>
@@ -42,9 +43,7 @@ public class MultiplayerTests
 		}
 	}
 
-	static Host StartHosting() => Play.Start().Run("wait 4", "tap MenuController.MultiplayerMenuItemSelected", "wait 1",
-		"tap MultiplayerNodeTypeSelectionController.HostButtonSelected", "wait 1", "tap VehicleSelectionController.NextScreenButtonSelected", "wait 1",
-		"tap TrackSelectionController.NextScreenButtonSelected", "wait 1");
+	static Host StartHosting() => Play.Start().Run(Hosting.Split('|'));
 
 	static List<MultiplayerClientMetadata> Players => Play.Find<MultiplayerGameManager>().ConnectedPlayers;
 
@@ -133,6 +132,21 @@ public class MultiplayerTests
 		Until(host, () => host.Lines.Contains("scene GameScene") && client.Lines.Contains("scene GameScene"));
 		Assert.DoesNotContain(host.Lines.TakeWhile(l => l != "scene GameScene"), l => l.StartsWith("exception"));
 		Assert.DoesNotContain(client.Lines.TakeWhile(l => l != "scene GameScene"), l => l.StartsWith("exception"));
+	}
+
+	[Fact]
+	public void AFoundListThatChangesClearsTheSelectionAndDisablesJoin()
+	{
+		using var server = new Peer(Hosting);
+		var host = Play.Start().Run(Join.Split('|'));
+		Until(host, () => host.Lines.Any(l => l.StartsWith("text PlayersConnected")));
+		host.Run("set ServerSelectionController.ItemList 0", "wait 0.1");
+		var servers = Play.Find<ServerSelectionController>();
+		Assert.True(servers.JoinGameButton.controlIsEnabled);
+		server.Send("quit");
+		Until(host, () => servers.ItemList.SelectedItem == null);
+		host.Run("tap ServerSelectionController.JoinButtonSelected");
+		host.NoExceptions();
 	}
 
 	[Fact]

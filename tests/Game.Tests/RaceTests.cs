@@ -76,7 +76,7 @@ public class RaceTests
 		Assert.Equal((1, 500), (State.Player.SpeedBoostPowerupCount, State.Bonus));
 		Assert.Contains("text SpeedBoostCount: 1/1", host.Lines);
 		Assert.True(Play.Find<HUDController>().SpeedBoostButton.controlIsEnabled);
-		host.Run("tap HUDController.SpeedBoostButtonSelected", "trigger Chicken(Clone)", "trigger Cow(Clone)", "wait 1");
+		host.Run("tap HUDController.SpeedBoostButtonSelected", "trigger Chicken(Clone)", "trigger Cow(Clone)", "wait 5");
 		Assert.True(Play.Find<GameController>().SpeedBoostGUI.active);
 		Assert.Equal((0, 150), (State.Player.SpeedBoostPowerupCount, State.Penalty));
 		host.NoExceptions();
@@ -86,6 +86,8 @@ public class RaceTests
 	public void CountryRoadFliesThroughThenChargesEachTrafficHitOnce()
 	{
 		var host = Race(TrackType.CountryRoad).Run("collide AIObstacleVehicle1", "collide AIObstacleVehicle1", "wait 1");
+		var audio = Play.Find<AudioController>();
+		Assert.Same(audio.GameMusic, audio.MusicAudio.clip);
 		Assert.False(Play.Find<GameController>().FlythroughCameraGameObject.active);
 		Assert.Equal(50, State.Penalty);
 		Laps(host, 1);

@@ -1,5 +1,8 @@
-// Stands in for the Java class com.ralvalix.fastlinedormetec.CouponDataAccessHelper: the coupons (FLCouponData).
+// Stands in for the Java class com.ralvalix.fastlinedormetec.CouponDataAccessHelper: the coupons (FLCouponData), on first run those of coupons.json.
+using System;
+using System.IO;
 using System.Linq;
+using System.Text.Json;
 using System.Text.Json.Nodes;
 
 namespace com.ralvalix.fastlinedormetec
@@ -7,6 +10,12 @@ namespace com.ralvalix.fastlinedormetec
 	public class CouponDataAccessHelper : JsonFileStore
 	{
 		const string Table = "Coupons";
+
+		public CouponDataAccessHelper()
+		{
+			if (Read(Table, null) == null)
+				Save(Table, JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "coupons.json")), null, new JsonDocumentOptions { CommentHandling = JsonCommentHandling.Skip }).AsArray());
+		}
 
 		public string getUnclaimedCouponsCount() { return Rows(Table).Count(row => !(bool)row["couponClaimed"]).ToString(); }
 

@@ -12,10 +12,10 @@ public static class GameSceneBuilder
 	{
 		var game = Race(TrackType.FarmersField);
 		var animals = game._penaltyObstacleController = SceneBuilder.Add<PenaltyObstacleController>();
-		animals.ChickenPrefab = Animal("Chicken", "CK");
-		animals.CowPrefab = Animal("Cow", "CW");
 		animals.ChickenSpawnPoints = AnimalSpawnPoints("ChickenSpawnPoint", 3, true);
 		animals.CowSpawnPoints = AnimalSpawnPoints("CowSpawnPoint", 2, false);
+		animals.ChickenPrefab = Animal("Chicken", "CK", animals.ChickenSpawnPoints[0]);
+		animals.CowPrefab = Animal("Cow", "CW", animals.CowSpawnPoints[0]);
 		game.TreeRocksMedium = new[] { new GameObject("TreeRocksMedium") };
 		game.TreeRocksHard = new[] { new GameObject("TreeRocksHard") };
 		SceneBuilder.Wire();
@@ -177,15 +177,16 @@ public static class GameSceneBuilder
 	}
 
 	/// <summary>A chicken or cow: the obstacle with its walking sprite and visibility as a child.</summary>
-	static GameObject Animal(string name, string tag)
+	static GameObject Animal(string name, string tag, PenaltyObstacleSpawnPoint spawnPoint)
 	{
 		var template = Template(name, tag);
-		template.AddComponent<PenaltyObstacle>();
+		var obstacle = template.AddComponent<PenaltyObstacle>();
 		template.AddComponent<Collider>();
 		var sprite = SceneBuilder.Child(template, name + "Sprite");
-		sprite.AddComponent<PackedSprite>();
+		obstacle.ObstacleSprite = sprite.AddComponent<PackedSprite>();
 		sprite.AddComponent<MeshRenderer>();
-		sprite.AddComponent<MeshVisibility>();
+		obstacle.Visibility = sprite.AddComponent<MeshVisibility>();
+		obstacle.SpawnPoint = spawnPoint;
 		return template;
 	}
 

@@ -9,9 +9,12 @@ public static class MenuSceneBuilder
 		camera.tag = "MainCamera";
 		var menuScene = SceneBuilder.Add<MenuSceneController>();
 		menuScene.MainCamera = camera;
+		menuScene.MainMenuGUI = new GameObject("MainMenuGUI");
 		menuScene.MenuBarnAddPlanes = new[] { SceneBuilder.Add<MeshRenderer>("MenuBarnAddPlane").gameObject };
 		menuScene.MenuBarnAddPlanes[0].active = false;
-		SceneBuilder.Add<MenuController>().MainCamera = camera;
+		var menu = SceneBuilder.Add<MenuController>();
+		menu.MainCamera = camera;
+		menu.MainMenuGUI = menuScene.MainMenuGUI;
 		SceneBuilder.Add<GameMessageController>();
 		var webServices = SceneBuilder.Add<WebServicesManager>();
 		SceneBuilder.Add<MessageMiniViewController>().WebServiceManager = SceneBuilder.Add<WebServicesManager>("MessagesWebServicesManager");
@@ -65,6 +68,9 @@ public static class MenuSceneBuilder
 		servers.ItemList = SceneBuilder.Add<UIScrollList>("ServerList");
 		servers.ItemList.scriptWithMethodToInvoke = servers;
 		servers.ItemList.methodToInvoke = "ServerSelectedFromList";
+		servers.JoinGameButton = SceneBuilder.Add<UIButton>("JoinGameButton");
+		servers.JoinGameButton.scriptWithMethodToInvoke = servers;
+		servers.JoinGameButton.methodToInvoke = "JoinButtonSelected";
 		SceneBuilder.Add<ManualServerSelectionController>();
 		SceneBuilder.Add<ConnectedPlayersController>().ConnectedPlayersItemPrefab = Template<ConnectedPlayersDisplayDataController>("ConnectedPlayersItem").gameObject;
 		SceneBuilder.Wire();
