@@ -4,7 +4,7 @@ public class DataValidator
 {
     public const string MatchEmailPattern =
     @"^(([\w-]+\.)+[\w-]+|([a-zA-Z]{1}|[\w-]{2,}))@"
-    + @"([a-zA-Z]+[\w-]?\.)+[a-zA-Z]{2,4}$";
+    + @"([a-zA-Z]+[\w-]?\.)+[a-zA-Z]{2,}$";
 
     public static bool IsEmail(string email)
     {
@@ -16,7 +16,7 @@ public class DataValidator
 
     public static bool IsValidCardNumber(string cardNumber)
     {
-        if (cardNumber.Length > 16)
+        if (cardNumber.Length < 13 || cardNumber.Length > 16)
         {
             return false;
         }
@@ -31,7 +31,7 @@ public class DataValidator
 
     public static bool IsValidCvvNumber(string cvvNumber)
     {
-        if (cvvNumber.Length > 4)
+        if (cvvNumber.Length < 3 || cvvNumber.Length > 4)
         {
 
             return false;

@@ -50,8 +50,8 @@ public class GameMessageController : MonoBehaviour {
             _messageDialogEventArgs = new MessageDialogEventArgs();
         }
         
-        OnMessageDialogDismissed(_messageDialogEventArgs);
         AlertScreen.SetActiveRecursively(false);
+        OnMessageDialogDismissed(_messageDialogEventArgs);
         _messageDialogEventArgs = null;
     }
     
@@ -63,7 +63,7 @@ public class GameMessageController : MonoBehaviour {
     {
         AlertScreen.SetActiveRecursively(true);
         Message.Text = message;
-        // Title is not updated here, so the title parameter has no effect on what is shown.
+        Title.Text = title;
         SetDialogType(dialogType);
         SetMessageFontSize(7.352905f); // This is the initial message size setting got from inspector
     }

@@ -216,7 +216,7 @@ public class GameSceneController : MonoBehaviour {
 		_gameController.PositionVehicleCamera();
 		// In multiplayer no instructions are shown. The countdown starts from the network start
 		// event instead of from the instructions being dismissed.
-		if (!_appController.IsMultiplayer) {
+		if (_appController == null || !_appController.IsMultiplayer) {
 			_infoDisplayController.ShowGameControlInstructions(ControlMode.PlayerControl);
 		}
 	}		
@@ -265,7 +265,7 @@ public class GameSceneController : MonoBehaviour {
 	void InfoDisplayController_CountDownDone (object sender, System.EventArgs eventArgs) {			 			
 		_hudController.GameState = _gameController.GameState;
 		_hudController.SetActiveHUDGUI(true);
-		if (_appController.IsMultiplayer) {
+		if (_appController != null && _appController.IsMultiplayer) {
 			_hudController.ShowMultiplayerHUD();
 		} else {
 			_hudController.ShowHUD();

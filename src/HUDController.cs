@@ -757,11 +757,12 @@ public class HUDController : MonoBehaviour
     }
 
     /// <summary>
-    /// Stops updates before the GUI objects are deactivated.
+    /// Stops updates and the wrong-way warning before the GUI objects are deactivated.
     /// </summary>
     public void HideHUD()
     {
         _isActive = false;
+        HideWrongWay();
         ActiveHUDGUI.SetActiveRecursively(false);
     }
 }

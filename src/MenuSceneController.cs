@@ -41,7 +41,7 @@ public class MenuSceneController : MonoBehaviour {
 	private ConnectedPlayersController _connectedPlayersController;
     public GameObject MenuAddGameObject;
     public GameObject[] MenuBarnAddPlanes;
-    private Advertisement[] _advertisement;
+    private Advertisement[] _advertisement = new Advertisement[0];
     private AdvertisementManager _advertisementManager;
 
 	private iTweenEvent _tractorBringInAnimation;
@@ -61,7 +61,7 @@ public class MenuSceneController : MonoBehaviour {
 			PersistenceManager.SavePlayerData(_appController.CurrentPlayer);
 			SceneDismissed(this,eventArgs);
 		}
-        // Reads _advertisement, so DisplayAds must have run first or this throws on a null array.
+        // Reads _advertisement, which stays empty until DisplayAds has run.
         UpdateAdDisplayTime();
 	}
 
@@ -150,7 +150,7 @@ public class MenuSceneController : MonoBehaviour {
 			}
 			StartCoroutine(ShowMessageMiniView(ScreenItem.MainMenu));
 		}
-		// Ads are loaded last, so _advertisement stays null for about the first half second or
+		// Ads are loaded last, so _advertisement stays empty for about the first half second or
 		// more.
 		DisplayAds ();
 	}
@@ -308,8 +308,8 @@ public class MenuSceneController : MonoBehaviour {
 	/// </summary>
 	private void HandleScreenDismissed(object sender, ScreenNavigationEventArgs eventArgs){
 
-        // Throws when ads have not been loaded yet; a dismiss arriving in the first half second of
-        // the scene would hit a null array.
+        // Loads the ads when none have been loaded yet, as for a dismiss arriving in the first
+        // half second of the scene.
         if (_advertisement.Length == 0)
         {
             DisplayAds();

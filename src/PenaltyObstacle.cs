@@ -90,6 +90,7 @@ public class PenaltyObstacle : MonoBehaviour
     public void Reset()
     {
         _spawnCount = 0;
+        StopAllCoroutines();
         StopAllAnimations();
         transform.position = SpawnPoint.StartPoint - Vector3.up * 1000.0f;
         StartCoroutine(DelayedSpawn(0.5f));

@@ -69,8 +69,8 @@ public class SoapXmlParser {
 						playerData = new PlayerData();
 											
 						xPathNavigator = _xPathNavigator.SelectSingleNode ("//wsuri:PlayerId", _xmlNamespaceManager);
-						// With no PlayerId node this throws; the catch below then returns the
-						// PlayerData already built, with an unset Id, while responseCode stays 0.
+						// With no PlayerId node this throws; the catch below then returns null
+						// and sets responseCode back to -1.
 						playerData.Id = new System.Guid(Encryption.Decrypt(xPathNavigator.Value));					
 					}
 				}					
@@ -80,6 +80,8 @@ public class SoapXmlParser {
 		} catch (Exception ex) 
 		{
 			// no exception expected, will just return "null" object
+			playerData = null;
+			responseCode = -1;
 		}
 		
 		return playerData;	
@@ -119,6 +121,8 @@ public class SoapXmlParser {
 		} catch (Exception ex) 
 		{
 			// no exception expected, will just return "null" object
+			playerData = null;
+			responseCode = -1;
 		}
 		
 		return playerData;

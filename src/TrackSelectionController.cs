@@ -661,8 +661,7 @@ public class TrackSelectionController : MonoBehaviour
                     PlayerCountImages[i].SetActiveRecursively(false);
                 }
             }
-            // Only the ends of the range set the arrow states. For a middle index the buttons keep
-            // whatever states they had before.
+            // The ends of the range disable one arrow; a middle index enables both.
             if(_playerCountImageIndex == _firstImageIndex)
             {
                 PlayerDataNextButton.SetState(0);
@@ -673,6 +672,12 @@ public class TrackSelectionController : MonoBehaviour
             {
                 PlayerDataNextButton.SetState(3);
                 PlayerDataNextButton.controlIsEnabled = false;
+                PlayerDataPrevButton.SetState(0);
+                PlayerDataPrevButton.controlIsEnabled = true;
+            }else
+            {
+                PlayerDataNextButton.SetState(0);
+                PlayerDataNextButton.controlIsEnabled = true;
                 PlayerDataPrevButton.SetState(0);
                 PlayerDataPrevButton.controlIsEnabled = true;
             }
@@ -720,6 +725,9 @@ public class TrackSelectionController : MonoBehaviour
     
     private IEnumerator DismissTrackScreen (ScreenItem toScreen)
     {
+        // Input stays locked from here until the next bring-in, so a second tap cannot dismiss
+        // the screen again.
+        _isActive = false;
         _dismissRaceButton.Play();
         _dismissVehicleButton.Play();
         _dismissTrackPanel.Play();
@@ -946,7 +954,7 @@ public class TrackSelectionController : MonoBehaviour
 
     public void HardButtonSelected()   
     {
-        if(_isActive)
+        if(_isActive && HardButton.Value == true)
         {
             _selectedLevel = TrackDifficultyLevel.Hard;            
         }

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Text;
+using System.Security;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -21,7 +22,7 @@ public class WebServicesManager : MonoBehaviour {
 	/// <summary>
 	/// The encoder.
 	/// </summary>
-	private ASCIIEncoding _encoder = new ASCIIEncoding();
+	private UTF8Encoding _encoder = new UTF8Encoding();
 	
 	/// <summary>
 	/// The web service request waiting time.
@@ -163,12 +164,12 @@ public class WebServicesManager : MonoBehaviour {
 	{
 		string registerPlayerFileContents = LoadTextResource("RegistrationTemplate");
 		registerPlayerFileContents = registerPlayerFileContents.Replace("{#[USER_NAME]#}", Encryption.Encrypt(playerData.UserName));
-		registerPlayerFileContents = registerPlayerFileContents.Replace("{#[PLAYER_NAME]#}", playerData.PlayerName);
-		registerPlayerFileContents = registerPlayerFileContents.Replace("{#[USER_EMAIL]#}", playerData.Email);
+		registerPlayerFileContents = registerPlayerFileContents.Replace("{#[PLAYER_NAME]#}", SecurityElement.Escape(playerData.PlayerName));
+		registerPlayerFileContents = registerPlayerFileContents.Replace("{#[USER_EMAIL]#}", SecurityElement.Escape(playerData.Email));
 		registerPlayerFileContents = registerPlayerFileContents.Replace("{#[USER_PASSWORD]#}", Encryption.Encrypt(password));
 		registerPlayerFileContents = registerPlayerFileContents.Replace("{#[USER_GENDER]#}", playerData.Gender.ToString());
 		registerPlayerFileContents = registerPlayerFileContents.Replace("{#[AGE_GROUP]#}", ((int)playerData.AgeGroup).ToString());
-		registerPlayerFileContents = registerPlayerFileContents.Replace("{#[ZIP_CODE]#}", playerData.ZipCode);
+		registerPlayerFileContents = registerPlayerFileContents.Replace("{#[ZIP_CODE]#}", SecurityElement.Escape(playerData.ZipCode));
 		registerPlayerFileContents = registerPlayerFileContents.Replace("{#[ALLOW_COMMUNICATION]#}", playerData.AllowCommunication.ToString().ToLower());
 		return registerPlayerFileContents;
 	}
@@ -650,12 +651,12 @@ public class WebServicesManager : MonoBehaviour {
 		string updateProfileFileContents = LoadTextResource("UpdateProfileTemplate");		
 		updateProfileFileContents = updateProfileFileContents.Replace("{#[PLAYER_ID]#}", Encryption.Encrypt(playerData.Id.ToString()));
 		updateProfileFileContents = updateProfileFileContents.Replace("{#[USER_NAME]#}", Encryption.Encrypt(playerData.UserName));
-		updateProfileFileContents = updateProfileFileContents.Replace("{#[PLAYER_NAME]#}", playerData.PlayerName);
-		updateProfileFileContents = updateProfileFileContents.Replace("{#[USER_EMAIL]#}", playerData.Email);
+		updateProfileFileContents = updateProfileFileContents.Replace("{#[PLAYER_NAME]#}", SecurityElement.Escape(playerData.PlayerName));
+		updateProfileFileContents = updateProfileFileContents.Replace("{#[USER_EMAIL]#}", SecurityElement.Escape(playerData.Email));
 		updateProfileFileContents = updateProfileFileContents.Replace("{#[USER_PASSWORD]#}", Encryption.Encrypt(playerData.Password));
 		updateProfileFileContents = updateProfileFileContents.Replace("{#[USER_GENDER]#}", playerData.Gender.ToString());
 		updateProfileFileContents = updateProfileFileContents.Replace("{#[AGE_GROUP]#}", ((int)playerData.AgeGroup).ToString());
-		updateProfileFileContents = updateProfileFileContents.Replace("{#[ZIP_CODE]#}", playerData.ZipCode);
+		updateProfileFileContents = updateProfileFileContents.Replace("{#[ZIP_CODE]#}", SecurityElement.Escape(playerData.ZipCode));
 		updateProfileFileContents = updateProfileFileContents.Replace("{#[ALLOW_COMMUNICATION]#}", playerData.AllowCommunication.ToString().ToLower());
 		
 		return updateProfileFileContents;

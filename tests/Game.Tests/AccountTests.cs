@@ -51,9 +51,9 @@ public class AccountTests : IDisposable
 	{
 		_service.Players.Single(p => p.UserName == "bob").Email = "";
 		var host = Play.Start().Run(ToRegister).Run("tap PlayerRegistrationController.GenderNextButtonSelected")
-			.Run(Form("Dave Hill", "dave", "", "dave123", "40004")).Run("tap PlayerRegistrationController.RegisterButtonSelected", "wait 6");
+			.Run(Form("Zoë Hill", "dave", "", "dave123", "40004")).Run("tap PlayerRegistrationController.RegisterButtonSelected", "wait 6");
 		var dave = _service.Players.Single(p => p.UserName == "dave");
-		Assert.Equal(("Dave Hill", "", "Female"), (dave.PlayerName, dave.Email, dave.Gender));
+		Assert.Equal(("Zoë Hill", "", "Female"), (dave.PlayerName, dave.Email, dave.Gender));
 		Assert.Equal(dave.Id, PersistenceManager.GetPlayerData().Id);
 		Assert.Equal(new[] { "alice", "bob", "carol", "dave" }, Shown(host, "NameText"));
 		Assert.Equal("4", Shown(host, "MyPosition").Last());
@@ -136,7 +136,7 @@ public class AccountTests : IDisposable
 	public void FormChecksShowTheirAlerts()
 	{
 		var host = Play.Start().Run(ToLogin).Run("tap PlayerLoginController.LoginButtonSelected", "tap PlayerLoginController.RegisterButtonSelected", "wait 3",
-			"tap PlayerRegistrationController.RegisterButtonSelected").Run(Form("Al", "al", "al@mail.example", "pw", "1")).Run("tap PlayerRegistrationController.RegisterButtonSelected");
+			"tap PlayerRegistrationController.RegisterButtonSelected").Run(Form("Al", "al", "al@mail", "pw", "1")).Run("tap PlayerRegistrationController.RegisterButtonSelected");
 		Assert.Equal(new[] { "Username/Password fields must not be empty.", "Full Name/ Username/ Password/ Zip fields must not be empty.", "Please enter a valid Email address." }, Shown(host, "Message"));
 		Assert.Equal(3, _service.Players.Count);
 	}

@@ -142,8 +142,11 @@ public class GarageTests
 	{
 		var host = Garage().Run("tap VehicleSelectionController.FastBucksButtonSelected", "wait 1");
 		Play.Find<CardInfoController>().BringInCardInfoScreen(Pack15000);
-		host.Run("set CardInfoController.NameTextField Alice Fields", "set CardInfoController.CardNumberTextField 4111111111111111",
-			"set CardInfoController.CvvNumberTextField 123", "set CardInfoController.ExpiryDateTextField 122030", "tap CardInfoController.PurchaseButtonSelected", "wait 1");
+		host.Run("set CardInfoController.NameTextField Alice Fields", "set CardInfoController.CardNumberTextField 4111", "set CardInfoController.CvvNumberTextField 1",
+			"set CardInfoController.ExpiryDateTextField 122030", "tap CardInfoController.PurchaseButtonSelected", "set CardInfoController.CardNumberTextField 4111111111111111",
+			"tap CardInfoController.PurchaseButtonSelected");
+		Assert.Equal(new[] { "text Message: Please enter a valid Card Number.", "text Message: Please enter a valid CVV Number." }, host.Lines.Where(l => l.StartsWith("text Message")));
+		host.Run("set CardInfoController.CvvNumberTextField 123", "tap CardInfoController.PurchaseButtonSelected", "wait 1");
 		Assert.False(Play.Find<CardInfoController>().CardInfoScreen.active);
 		Assert.Contains(Pack15000, Saved("FastbucksPaymentStatus"));
 		Assert.Equal(0, Player.FastBucks);
@@ -158,6 +161,20 @@ public class GarageTests
 		Assert.Equal(TrackType.CountryRoad, Play.Find<AppController>().CurrentTrack.TrackType);
 		Assert.Equal(TrackDifficultyLevel.Hard, Play.Find<AppController>().CurrentTrack.TrackDifficultyLevel);
 		Assert.Equal("scene CountryRoadScene", host.Lines.Last(l => l.StartsWith("scene ")));
+	}
+
+	[Fact]
+	public void TheDifficultyIsTheRadioLeftSetAndASecondTapDismissesOnce()
+	{
+		var tracks = new List<TrackDifficultyLevel>();
+		var host = Garage().Run("tap VehicleSelectionController.NextScreenButtonSelected", "wait 2", "set TrackSelectionController.HardButton true", "tap TrackSelectionController.HardButtonSelected",
+			"set TrackSelectionController.HardButton false", "set TrackSelectionController.EasyButton true", "tap TrackSelectionController.EasyButtonSelected", "tap TrackSelectionController.HardButtonSelected");
+		Play.Find<TrackSelectionController>().TrackSelected += (s, e) => tracks.Add(e.SelectedTrack.TrackDifficultyLevel);
+		host.Run("tap TrackSelectionController.NextScreenButtonSelected", "tap TrackSelectionController.NextScreenButtonSelected", "wait 3");
+		Assert.Equal(new[] { TrackDifficultyLevel.Easy }, tracks);
+		host = Garage().Run("tap VehicleSelectionController.NextScreenButtonSelected", "wait 2", "tap TrackSelectionController.BackButtonSelected", "tap TrackSelectionController.BackButtonSelected", "wait 3");
+		Assert.True(Play.Find<VehicleSelectionController>().VehicleScreen.active);
+		host.NoExceptions();
 	}
 
 	[Fact]

@@ -46,6 +46,15 @@ public class RaceTests
 	}
 
 	[Fact]
+	public void TheSceneStartedWithoutTheMenuRunsItsTestRace()
+	{
+		var host = Play.Start("GameScene").Run("wait 16", "click", "wait 6.5");
+		Laps(host, 1);
+		Assert.Contains("text Fastbucks: $500", host.Lines);
+		host.NoExceptions();
+	}
+
+	[Fact]
 	public void CheckpointsCountOnlyInOrderAndFacingBackShowsWrongWay()
 	{
 		var host = Race().Run("trigger CP1", "trigger CP2", "trigger CP4");
