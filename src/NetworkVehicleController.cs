@@ -356,13 +356,19 @@ public class NetworkVehicleController : MonoBehaviour
     }
 
     /// <summary>
-    /// Receives another player's state; Update then moves toward it gradually.
+    /// Receives another player's state; Update then moves toward it gradually. A stopped car gives
+    /// Update a zero lerp factor, so its final state is taken at once.
     /// </summary>
     public void UpdateVehicleParameters(MultiplayerVehicleMetadata vehicleParams)
     {
         _targetPosition = vehicleParams.Position;
         _targetRotation = vehicleParams.Rotation;
         _currentSpeed = vehicleParams.Speed;
+        if (_currentSpeed == 0.0f)
+        {
+            transform.position = _targetPosition;
+            transform.rotation = _targetRotation;
+        }
     }
 
     /// <summary>

@@ -60,14 +60,15 @@ public class MultiplayerTests
 
 	static string[] Results(IEnumerable<string> lines) => lines.Where(l => l.StartsWith("text SlNoText") || l.StartsWith("text NameText") || l.StartsWith("text RaceTimeText")).ToArray();
 
-	/// <summary>The client's copy on the host follows it; both peers drive two laps (the host also triggers the copy's checkpoints, as its physics would).</summary>
+	/// <summary>The client's copy on the host follows it to where it stops; both peers drive two laps (the host also triggers the copy's checkpoints, as its physics would).</summary>
 	static void RaceToTheFinish(Host host, Peer client)
 	{
 		const string copy = " NetworkGardenTractor(Clone)";
 		var laps = Enumerable.Range(0, 16).Select(i => $"trigger CP{i % 8 + 1}").ToArray();
 		var copied = UnityEngine.Runtime.Objects.First(o => o.name == copy.Trim()).transform;
+		var cp1 = UnityEngine.Runtime.Objects.First(o => o.name == "CP1").transform.position;
 		client.Send("trigger CP1");
-		Until(host, () => copied.position.z > 10);
+		Until(host, () => UnityEngine.Vector3.Distance(copied.position, cp1) < 0.01f);
 		host.Run(laps[0] + copy, laps[1] + copy);
 		Until(host, () => client.Lines.Contains("text PositionText: 1"));
 		host.Run(laps.Concat(laps.Skip(2).Select(t => t + copy)).ToArray());
