@@ -445,6 +445,12 @@ public class ConnectedPlayersController : MonoBehaviour
 		// Read after the delay; the manager is fetched fresh each time the screen is brought in.
 		this._multiplayerGameManager = this._appController.MultiplayerGameManager;
 		
+		// Back during the delay has already left the screen, so nothing is started for it.
+		if( !this._isVisible )
+		{
+			yield break;
+		}
+		
 		// Start the server or connect to server
 		this.ConnectionStatusText.Text = "Connecting...";
 		

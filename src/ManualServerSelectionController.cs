@@ -63,14 +63,13 @@ public class ManualServerSelectionController : MonoBehaviour {
 		if ( ipDigits.Length == 4 ){
 		//Check the port
 			string port = PortField.Text;
-			if ( port == string.Empty ){
+			int portVal = 0;
+			if ( !int.TryParse(port, out portVal) ){
 				gameMessageController.Context = "MANUAL_SERVER_SELECTION";
 				gameMessageController.BringInAlertScreen("Invalid Parameters", "Please enter a valid Port.", MessageDialogType.Ok);
 			}
 			else {
 				_appController.MultiplayerNodeData.IPAddress = ipAddr;
-				int portVal = 0;
-				int.TryParse(PortField.Text, out portVal);
 				_appController.MultiplayerNodeData.Port = portVal;
 					
 				DismissManualServerSelectionScreen(ScreenItem.ConnectedPlayersScreen);

@@ -117,9 +117,10 @@ public class MultiplayerGameManager : MonoBehaviour {
 	}
 	
 	void OnPlayerConnected(NetworkPlayer player) {
-		// The full check uses _connectedPlayers, which includes the host and the bot. The bot
-		// takes one of the MaximumPlayersAllowed slots.
-		if (_connectedPlayers.Count == _serverMetadata.MaximumPlayersAllowed) {
+		// The full check counts the host, the bot and every admitted player, including one whose
+		// connect notification has not arrived yet. The bot takes one of the MaximumPlayersAllowed
+		// slots.
+		if (_connectedNetworkPlayers.Count + (_includeAIVehicle ? 2 : 1) == _serverMetadata.MaximumPlayersAllowed) {
 			// Prevent the player from getting in
 			Network.CloseConnection(player, true);
 		}
@@ -143,6 +144,7 @@ public class MultiplayerGameManager : MonoBehaviour {
 		
 		// We first clean up any RPCs that the player might have done
 		Network.RemoveRPCs(player);
+		_connectedNetworkPlayers.Remove(player);
 		
 		// We now find the player that disconnected
 		MultiplayerClientMetadata matchingPlayer = null;

@@ -231,9 +231,7 @@ public class MultiplayerTester : MonoBehaviour
 
     void Client_VehiclePositionReceived(object sender, VehiclePositionEventArgs e) 
     {
-        // Appends rather than replaces, so the status keeps growing with every position update
-        // until another handler overwrites it.
-        this._status += "Got vehicle pos " + e.RacePosition;
+        this._status = "Got vehicle pos " + e.RacePosition;
     }
 
     void Client_GamePaused(object sender, System.EventArgs e)
