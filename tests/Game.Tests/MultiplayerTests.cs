@@ -158,6 +158,7 @@ public class MultiplayerTests
 			+ Manual.Replace("49152", "") + "|wait 1|tap GameMessageController.DissmissAlertScreen|wait 1|" + Manual);
 		Until(host, () => Players.Count == 2);
 		Assert.Equal(new[] { "text Message: Please enter a valid IP address and Port.", "text Message: Please enter a valid Port." }, client.Lines.Where(l => l.StartsWith("text Message")));
+		Assert.Contains("text Title: Invalid Parameters", client.Lines);
 		using var late = new Peer(Join + "|" + Manual);
 		Until(host, () => late.Lines.Contains("text ConnectionStatusText: You have been disconnected from the network."));
 		Assert.Equal(2, Players.Count);
