@@ -102,8 +102,7 @@ namespace UnityEngine
 			if (first != null) inbox.Enqueue((c, first));
 			new Thread(() =>
 			{
-				var input = new StreamReader(c.Tcp.GetStream());
-				try { for (string line; (line = input.ReadLine()) != null;) inbox.Enqueue((c, line)); }
+				try { var input = new StreamReader(c.Tcp.GetStream()); for (string line; (line = input.ReadLine()) != null;) inbox.Enqueue((c, line)); }
 				catch (Exception) { }
 				inbox.Enqueue((c, null));
 			}) { IsBackground = true }.Start();
