@@ -14,7 +14,7 @@ public class AppController : MonoBehaviour
 	
 	private bool _isMultiplayer;
 	
-	private SplashSceneController _splahSceneController;
+	private SplashSceneController _splashSceneController;
 	private MenuSceneController _menuSceneController;
 	private GameSceneController _gameSceneController;
 	private TransitionSceneController _transitionSceneController;
@@ -112,8 +112,8 @@ public class AppController : MonoBehaviour
 	// Use this for initialization
 	void Start () 
 	{
-		_splahSceneController = (SplashSceneController)FindObjectOfType(typeof(SplashSceneController));
-		_splahSceneController.SceneDismissed += new SceneDismissedDelegate(SceneDismissed);
+		_splashSceneController = (SplashSceneController)FindObjectOfType(typeof(SplashSceneController));
+		_splashSceneController.SceneDismissed += new SceneDismissedDelegate(SceneDismissed);
 		
 		_inAppPurchaseHelper = (InAppPurchaseHelper)FindObjectOfType(typeof(InAppPurchaseHelper));
 		_inAppPurchaseHelper.AddInAppProductTransactionCompletedEventHandler(OnInAppProductTransactionCompleted);
@@ -343,7 +343,7 @@ public class AppController : MonoBehaviour
 		BonjourHelper.StartBrowsingForService();
 	}
 	
-	public void StopBrowsingForSevice ()
+	public void StopBrowsingForService ()
 	{
 		BonjourHelper.StopBrowsingForService();
 	}

@@ -90,7 +90,7 @@ public class CardInfoController : MonoBehaviour
 	/// Dismisses the card info screen
 	/// </summary>
 	/// <returns>Void</returns>
-	public void DismissPowerupsScreen()
+	public void DismissCardInfoScreen()
 	{
 		CardInfoScreen.SetActiveRecursively(false);
 		OnScreenDismissed();
@@ -109,7 +109,7 @@ public class CardInfoController : MonoBehaviour
 		eventArgs.ProductIdentifier = _productIdentifier;
 		OnCreditCardInformationSubmitted(eventArgs);
 		
-		DismissPowerupsScreen();
+		DismissCardInfoScreen();
 	}
 	/// <summary>
 	/// Purchase button selection method. When player is done with provding the required information
@@ -130,7 +130,7 @@ public class CardInfoController : MonoBehaviour
 			
 			OnCreditCardInformationSubmitted(eventArgs);
 			
-			DismissPowerupsScreen();
+			DismissCardInfoScreen();
 		}
 	}
 

@@ -60,36 +60,36 @@ public class CouponController : MonoBehaviour
 		//chec if it exists in our list - check case invariantly
 		if( this._couponData.Length > 0 )
 		{
-			int _matchIndex = -1;
+			int matchIndex = -1;
 			
 			for( int i = 0; i < this._couponData.Length ; i++ )
 			{
 				// The first match wins, so duplicate codes only claim the earliest one.
 				if( this.CouponText.text.ToUpper().Trim() == this._couponData[i].CouponCode.ToString().ToUpper() )
 				{
-					_matchIndex = i;
+					matchIndex = i;
 					break;
 				}
 			}
 			
 			//if found
-			if( _matchIndex != -1 )
+			if( matchIndex != -1 )
 			{
 				//claim the coupon
-				PersistenceManager.ClaimCouponWithCode( this._couponData[_matchIndex].CouponCode);
+				PersistenceManager.ClaimCouponWithCode( this._couponData[matchIndex].CouponCode);
 				
 				//show a message that coupon claimed and value updated.
-				this.GameMessageController.BringInAlertScreen( string.Empty , "$ " + this._couponData[_matchIndex].CouponFastbucksValue + " Fastbucks credited" , MessageDialogType.Ok );
+				this.GameMessageController.BringInAlertScreen( string.Empty , "$ " + this._couponData[matchIndex].CouponFastbucksValue + " Fastbucks credited" , MessageDialogType.Ok );
 				
 				//raise event - so that the fastbucks can be updated on the mainmenu.
-				CouponClaimedEventArgs _couponClaimedEventArgs = new CouponClaimedEventArgs();
+				CouponClaimedEventArgs couponClaimedEventArgs = new CouponClaimedEventArgs();
 				// A new CouponData is passed to listeners with CouponClaimed set to true, instead
 				// of the array entry, which is left unchanged.
-				_couponClaimedEventArgs.ClaimedCoupon = new CouponData();
-				_couponClaimedEventArgs.ClaimedCoupon.CouponCode = this._couponData[_matchIndex].CouponCode;
-				_couponClaimedEventArgs.ClaimedCoupon.CouponFastbucksValue = this._couponData[_matchIndex].CouponFastbucksValue;
-				_couponClaimedEventArgs.ClaimedCoupon.CouponClaimed = true;
-				OnCouponClaimed( _couponClaimedEventArgs );
+				couponClaimedEventArgs.ClaimedCoupon = new CouponData();
+				couponClaimedEventArgs.ClaimedCoupon.CouponCode = this._couponData[matchIndex].CouponCode;
+				couponClaimedEventArgs.ClaimedCoupon.CouponFastbucksValue = this._couponData[matchIndex].CouponFastbucksValue;
+				couponClaimedEventArgs.ClaimedCoupon.CouponClaimed = true;
+				OnCouponClaimed( couponClaimedEventArgs );
 				
 				//close this screen
 				DismissCouponScreen();

@@ -95,14 +95,14 @@ public class MenuSceneController : MonoBehaviour {
 		_playerRegistrationController.PlayerProfileUpdated += new PlayerRegisteredDelegate(PlayerRegistrationController_PlayerProfileUpdated);
 		_playerRegistrationController.PlayerData = _appController.CurrentPlayer;
 		_trackScreenController = (TrackSelectionController)FindObjectOfType (typeof(TrackSelectionController));
-		_trackScreenController.ScreenDissmissed += new ScreenDissmissedDelegate(HandleScreenDismissed);
+		_trackScreenController.ScreenDismissed += new ScreenDissmissedDelegate(HandleScreenDismissed);
 		_trackScreenController.TrackSelected += new TrackSelectedDelegate(TrackSelectionController_TrackSelected);
 		_trackScreenController.MaxPlayerCountSelected += new MaxPlayerCountSelectedDelegate(TrackSelectionController_MaxPlayerCountSelected);
 		_settingsController = (SettingsController)FindObjectOfType (typeof(SettingsController));
 		_settingsController.ScreenDismissed += new ScreenDismissedDelegate(HandleScreenDismissed);	
 		_settingsController.GameSettings = _appController.GameSettings;
 		_menuController = (MenuController)FindObjectOfType (typeof(MenuController));
-		_menuController.MenuItemSelected += new MenuItemSelectedDelegate (HandleSelectedmenuItem);
+		_menuController.MenuItemSelected += new MenuItemSelectedDelegate (HandleSelectedMenuItem);
 		_gameMessageController = (GameMessageController)FindObjectOfType (typeof(GameMessageController));
 		_messageMiniViewController = (MessageMiniViewController)FindObjectOfType (typeof(MessageMiniViewController));
 		_messageMiniViewController.MessageButtonSelected += new MessageButtonSelectedDelegate (MessageMiniViewController_MessageButtonSelected);
@@ -122,7 +122,7 @@ public class MenuSceneController : MonoBehaviour {
         _advertisementManager = (AdvertisementManager)FindObjectOfType(typeof(AdvertisementManager));
         
 		// Must run before LoadMenuScene, which plays the tractor tween at once.
-		InitializeitweenEvents();
+		InitializeiTweenEvents();
 
 		StartCoroutine ("LoadMenuScene");
 		
@@ -155,7 +155,7 @@ public class MenuSceneController : MonoBehaviour {
 		DisplayAds ();
 	}
 	
-	void InitializeitweenEvents(){
+	void InitializeiTweenEvents(){
 		_tractorBringInAnimation = iTweenEvent.GetEvent (TractorGameObject, "TractorBringIn");
 		_rotateCameraToRightAnimation = iTweenEvent.GetEvent (MainCamera, "RotateToRight");
 		_moveCameraToRightAnimation = iTweenEvent.GetEvent (MainCamera, "MoveToRight");
@@ -172,8 +172,8 @@ public class MenuSceneController : MonoBehaviour {
 	/// Race and Multiplayer set IsMultiplayer here, before any screen opens, because later screens
 	/// read it to choose single or multiplayer layouts.
 	/// </summary>
-	private void HandleSelectedmenuItem(object sender, MenuItemSelectedEventArgs eventargs){
-		switch(eventargs.MainMenuItem){
+	private void HandleSelectedMenuItem(object sender, MenuItemSelectedEventArgs eventArgs){
+		switch(eventArgs.MainMenuItem){
 		case MainMenuItem.Race:
 			_appController.IsMultiplayer = false;
 			StartCoroutine(HandleMainMenuItemSelection(MainMenuItem.Race));

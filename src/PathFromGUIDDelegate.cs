@@ -2,4 +2,4 @@
 /// Invoking this delegate while no method is bound throws NullReferenceException, so check for null
 /// first.
 /// </summary>
-public delegate string PathFromGUIDDelegate(string path);
+public delegate string PathFromGUIDDelegate(string guid);

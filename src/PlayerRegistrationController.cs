@@ -425,12 +425,12 @@ public class PlayerRegistrationController : MonoBehaviour {
 								// out-animation.
 								DismissRegistrationScreen();
 							
-									PlayerRegistrationEventArgs args1 	= new PlayerRegistrationEventArgs();
+									PlayerRegistrationEventArgs registrationArgs 	= new PlayerRegistrationEventArgs();
 									// A successful register response is expected to carry the
 									// stored PlayerData; this cast fails on anything else.
-									args1.Player 						= (PlayerData)eventArgs.Response;
+									registrationArgs.Player 						= (PlayerData)eventArgs.Response;
 									
-									OnPlayerRegistered(args1);
+									OnPlayerRegistered(registrationArgs);
 							
 									break;
 							
@@ -485,12 +485,12 @@ public class PlayerRegistrationController : MonoBehaviour {
 								
 								DismissRegistrationScreen();
 							
-									PlayerRegistrationEventArgs args2 	= new PlayerRegistrationEventArgs();
+									PlayerRegistrationEventArgs profileUpdateArgs 	= new PlayerRegistrationEventArgs();
 									// The update reply carries no player, so listeners get the
 									// local object that was already edited.
-									args2.Player 						= _playerData;
+									profileUpdateArgs.Player 						= _playerData;
 									
-									OnPlayerProfileUpdated(args2);
+									OnPlayerProfileUpdated(profileUpdateArgs);
 							
 									break;
 							

@@ -122,7 +122,7 @@ public class ServerSelectionController : MonoBehaviour {
 			
 		yield return new WaitForSeconds(0.3f);
 		
-		_appController.StopBrowsingForSevice();
+		_appController.StopBrowsingForService();
 		
 		// Removing a new delegate instance works because delegate equality compares target and
 		// method.

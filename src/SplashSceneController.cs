@@ -16,7 +16,7 @@ public class SplashSceneController : MonoBehaviour
         PackedSprite splashImageSprite = SplashImage.GetComponent<PackedSprite>();
 
         // Screen height relative to 640, minus one: -0.25 at 480 high, 0.25 at 800 high.
-        float width = Screen.height / 640.0f - 1;
+        float scaleFactor = Screen.height / 640.0f - 1;
 
         float adjustedSplashImageWidth = splashImageSprite.width;
         float adjustedSplashImageHeight = splashImageSprite.height;
@@ -24,21 +24,21 @@ public class SplashSceneController : MonoBehaviour
         //Resizing Splash screen image for Android Phone devices
         if ((Screen.width == 800 || Screen.width == 854) && Screen.height == 480)
         {
-            // At 480 high, subtracting width * -0.25 makes the image 25% wider; the height is
+            // At 480 high, subtracting scaleFactor * -0.25 makes the image 25% wider; the height is
             // unchanged.
-            adjustedSplashImageWidth -= splashImageSprite.width * width;
+            adjustedSplashImageWidth -= splashImageSprite.width * scaleFactor;
         }
         else if (Screen.width == 960 && Screen.height == 540)
         {
             // Fixed width of 360; the height is multiplied by 1 - (540 / 640 - 1) = 1.15625.
             adjustedSplashImageWidth = 360.0f;
-            adjustedSplashImageHeight = splashImageSprite.height - splashImageSprite.height * width;
+            adjustedSplashImageHeight = splashImageSprite.height - splashImageSprite.height * scaleFactor;
         }
         else if((Screen.width == 1280 && Screen.height == 752) || (Screen.width == 1280 && Screen.height == 800))
         {
             // At 800 high both sides grow by 25%; at 752 high they grow by 17.5%.
-            adjustedSplashImageWidth += splashImageSprite.width * width;
-            adjustedSplashImageHeight += splashImageSprite.height * width;
+            adjustedSplashImageWidth += splashImageSprite.width * scaleFactor;
+            adjustedSplashImageHeight += splashImageSprite.height * scaleFactor;
         }
         else if (Screen.width == 1280 && Screen.height == 720)
         {

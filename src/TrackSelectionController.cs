@@ -34,7 +34,7 @@ public class TrackSelectionController : MonoBehaviour
 
     public event TrackSelectedDelegate TrackSelected;
     public event MaxPlayerCountSelectedDelegate MaxPlayerCountSelected;
-    public event ScreenDissmissedDelegate ScreenDissmissed;
+    public event ScreenDissmissedDelegate ScreenDismissed;
    
     private iTweenEvent _bringInSelectionPanel;
     private iTweenEvent _bringInRaceButton;
@@ -530,10 +530,10 @@ public class TrackSelectionController : MonoBehaviour
             
             // The stored "x" value is cast straight to float, so the iTween event must hold a
             // float here or the cast throws.
-            float orgHubPos = (float)_bringInRightPanel.Values["x"];
-            orgHubPos = orgHubPos + (orgHubPos * diff);
+            float rightPanelX = (float)_bringInRightPanel.Values["x"];
+            rightPanelX = rightPanelX + (rightPanelX * diff);
             
-            _bringInRightPanel.Values["x"] = orgHubPos;
+            _bringInRightPanel.Values["x"] = rightPanelX;
             
         }   
         else if(Screen.width == 2048 && Screen.height == 1536)    //for iPad 3, 4
@@ -664,21 +664,21 @@ public class TrackSelectionController : MonoBehaviour
             // The ends of the range disable one arrow; a middle index enables both.
             if(_playerCountImageIndex == _firstImageIndex)
             {
-                PlayerDataNextButton.SetState(0);
+                PlayerDataNextButton.SetState(HelpController.NORMAL);
                 PlayerDataNextButton.controlIsEnabled = true;
-                PlayerDataPrevButton.SetState(3);
+                PlayerDataPrevButton.SetState(HelpController.DISABLED);
                 PlayerDataPrevButton.controlIsEnabled = false;
             }else if (_playerCountImageIndex == _lastImageIndex)
             {
-                PlayerDataNextButton.SetState(3);
+                PlayerDataNextButton.SetState(HelpController.DISABLED);
                 PlayerDataNextButton.controlIsEnabled = false;
-                PlayerDataPrevButton.SetState(0);
+                PlayerDataPrevButton.SetState(HelpController.NORMAL);
                 PlayerDataPrevButton.controlIsEnabled = true;
             }else
             {
-                PlayerDataNextButton.SetState(0);
+                PlayerDataNextButton.SetState(HelpController.NORMAL);
                 PlayerDataNextButton.controlIsEnabled = true;
-                PlayerDataPrevButton.SetState(0);
+                PlayerDataPrevButton.SetState(HelpController.NORMAL);
                 PlayerDataPrevButton.controlIsEnabled = true;
             }
             IncludeBot.SetActiveRecursively(true);
@@ -744,7 +744,7 @@ public class TrackSelectionController : MonoBehaviour
         // ToScreen.
         _screenNavEventArgs.FromScreen = ScreenItem.TrackSelection;
         _screenNavEventArgs.ToScreen = toScreen;
-        OnScreenDissmissed(_screenNavEventArgs);
+        OnScreenDismissed(_screenNavEventArgs);
     }
     #endregion
     
@@ -789,14 +789,14 @@ public class TrackSelectionController : MonoBehaviour
 
         if(!PlayerDataPrevButton.controlIsEnabled)
         {
-            PlayerDataPrevButton.SetState(0);
+            PlayerDataPrevButton.SetState(HelpController.NORMAL);
             PlayerDataPrevButton.controlIsEnabled = true;
         }
         // Next is disabled at the last image, so the count cannot go above
         // PlayerCountImages.Length + 1.
         if(_playerCountImageIndex == (PlayerCountImages.Length - 1))
         {
-            PlayerDataNextButton.SetState(3);
+            PlayerDataNextButton.SetState(HelpController.DISABLED);
             PlayerDataNextButton.controlIsEnabled = false;
         }
     }
@@ -809,12 +809,12 @@ public class TrackSelectionController : MonoBehaviour
         // disables Previous.
         if(_playerCountImageIndex == _firstImageIndex )     //max 2 player index is 0
         {
-            PlayerDataPrevButton.SetState(3);
+            PlayerDataPrevButton.SetState(HelpController.DISABLED);
             PlayerDataPrevButton.controlIsEnabled = false;
         }
         if(!PlayerDataNextButton.controlIsEnabled)
         {
-            PlayerDataNextButton.SetState(0);
+            PlayerDataNextButton.SetState(HelpController.NORMAL);
             PlayerDataNextButton.controlIsEnabled = true;
         }
         
@@ -961,11 +961,11 @@ public class TrackSelectionController : MonoBehaviour
     }
     #endregion
 
-    private void OnScreenDissmissed(ScreenNavigationEventArgs eventArgs)
+    private void OnScreenDismissed(ScreenNavigationEventArgs eventArgs)
     {
-        if(ScreenDissmissed != null)
+        if(ScreenDismissed != null)
         {
-            ScreenDissmissed(this, eventArgs);
+            ScreenDismissed(this, eventArgs);
         }
     }
     
