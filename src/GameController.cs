@@ -453,7 +453,7 @@ public class GameController : MonoBehaviour
 				
 				// The boost is reapplied every physics step while the flag is set. Clearing the
 				// flag ends it on the next step.
-				_playerVehicleController.SpeedSpeedBoost(_isSpeedBoostPowerupActive);
+				_playerVehicleController.ApplySpeedBoost(_isSpeedBoostPowerupActive);
 			}
 			
 			_gameState.IsPlayerHeadingWrongWay = _playerVehicleController.IsWrongWay; 
@@ -814,16 +814,16 @@ public class GameController : MonoBehaviour
 						_aiVehicleControllers[2] = (VehicleController)SkidSteer.GetComponent(typeof(VehicleController));
 						break;		
 					case VehicleType.ATV:
-						GameObject gardenTracto = Instantiate(AIVehiclePrefabGardenTractor) as GameObject;
-						_aiVehicleControllers[0] = (VehicleController)gardenTracto.GetComponent(typeof(VehicleController));
+						GameObject gardenTractor = Instantiate(AIVehiclePrefabGardenTractor) as GameObject;
+						_aiVehicleControllers[0] = (VehicleController)gardenTractor.GetComponent(typeof(VehicleController));
 						UTV = Instantiate(AIVehiclePrefabUTV) as GameObject;
 						_aiVehicleControllers[1] = (VehicleController)UTV.GetComponent(typeof(VehicleController));
 						SkidSteer = Instantiate(AIVehiclePrefabSkidSteer) as GameObject;
 						_aiVehicleControllers[2] = (VehicleController)SkidSteer.GetComponent(typeof(VehicleController));
 						break;		
 					case VehicleType.UTV:
-						gardenTracto = Instantiate(AIVehiclePrefabGardenTractor) as GameObject;
-						_aiVehicleControllers[0] = (VehicleController)gardenTracto.GetComponent(typeof(VehicleController));
+						gardenTractor = Instantiate(AIVehiclePrefabGardenTractor) as GameObject;
+						_aiVehicleControllers[0] = (VehicleController)gardenTractor.GetComponent(typeof(VehicleController));
 						ATV = Instantiate(AIVehiclePrefabATV) as GameObject;
 						_aiVehicleControllers[1] = (VehicleController)ATV.GetComponent(typeof(VehicleController));
 						SkidSteer = Instantiate(AIVehiclePrefabSkidSteer) as GameObject;
@@ -831,8 +831,8 @@ public class GameController : MonoBehaviour
 						break;		
 					case VehicleType.SkidSteer:
 					default:
-						gardenTracto = Instantiate(AIVehiclePrefabGardenTractor) as GameObject;
-						_aiVehicleControllers[0] = (VehicleController)gardenTracto.GetComponent(typeof(VehicleController));
+						gardenTractor = Instantiate(AIVehiclePrefabGardenTractor) as GameObject;
+						_aiVehicleControllers[0] = (VehicleController)gardenTractor.GetComponent(typeof(VehicleController));
 						ATV = Instantiate(AIVehiclePrefabATV) as GameObject;
 						_aiVehicleControllers[1] = (VehicleController)ATV.GetComponent(typeof(VehicleController));
 						UTV = Instantiate(AIVehiclePrefabUTV) as GameObject;
@@ -934,7 +934,7 @@ public class GameController : MonoBehaviour
 		if (playerVehicle != null)
 		{
 			// array starts at 0 and enum value starts at 1. So for Combine which is 1, the index needs to be 1 - 1 = 0
-			int vehicleType = (int)playerVehicle.Vehicle.VehicleType - 1;
+			int vehicleTypeIndex = (int)playerVehicle.Vehicle.VehicleType - 1;
 			string bodyObject = string.Empty;
 			
 			switch (playerVehicle.Vehicle.VehicleType)
@@ -981,14 +981,14 @@ public class GameController : MonoBehaviour
 				
 				// The color enum also starts at 1, so it is reduced by 1 to index the texture
 				// arrays.
-				vehicleMesh.sharedMaterial.mainTexture = VehicleColors[vehicleType].VehicleColorTextures[(int)playerVehicle.Vehicle.SelectedColor - 1];
+				vehicleMesh.sharedMaterial.mainTexture = VehicleColors[vehicleTypeIndex].VehicleColorTextures[(int)playerVehicle.Vehicle.SelectedColor - 1];
 			}
 			
 			// The SkidSteer dashboard is not recolored.
 			if (playerVehicle.Vehicle.VehicleType != VehicleType.SkidSteer)
 			{
 				Renderer vehicleDashboardRenderer = playerVehicle.DashboardGameObject.transform.Find("DashboardBody").renderer;
-				vehicleDashboardRenderer.sharedMaterial.mainTexture = VehicleColors[vehicleType].DashboardColorTextures[(int)playerVehicle.Vehicle.SelectedColor - 1];
+				vehicleDashboardRenderer.sharedMaterial.mainTexture = VehicleColors[vehicleTypeIndex].DashboardColorTextures[(int)playerVehicle.Vehicle.SelectedColor - 1];
 			}
 		}
 	}
@@ -2047,7 +2047,7 @@ public class GameController : MonoBehaviour
 						AIWaypoint currentWayPoint = (AIWaypoint)wayPoints[i].GetComponent(typeof(AIWaypoint));
 						// The speed is added to each waypoint's current value. Calling this again
 						// would add another 15.
-						currentWayPoint.speed += 15;
+						currentWayPoint.speed += EASY_LEVEL_WAYPOINT_SPEED;
 					}
 				}
 				break;
@@ -2058,7 +2058,7 @@ public class GameController : MonoBehaviour
 					if (wayPoints[i].transform != AIWaypointObject.transform)
 					{
 						AIWaypoint currentWayPoint = (AIWaypoint)wayPoints[i].GetComponent(typeof(AIWaypoint));
-						currentWayPoint.speed += 15;
+						currentWayPoint.speed += MEDIUM_LEVEL_WAYPOINT_SPEED;
 					}
 				}
 				break;
@@ -2069,7 +2069,7 @@ public class GameController : MonoBehaviour
 					if (wayPoints[i].transform != AIWaypointObject.transform)
 					{
 						AIWaypoint currentWayPoint = (AIWaypoint)wayPoints[i].GetComponent(typeof(AIWaypoint));
-						currentWayPoint.speed += 15;
+						currentWayPoint.speed += HARD_LEVEL_WAYPOINT_SPEED;
 					}
 				}
 		

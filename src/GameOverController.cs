@@ -217,7 +217,7 @@ public class GameOverController : MonoBehaviour
 	}
 	
 	// PUBLIC INTERFACE
-	public void ShowGameoverScreen(GameState _gameState)
+	public void ShowGameoverScreen(GameState gameState)
 	{
 		// Activates the whole screen tree before any child is shown or hidden, since hiding is
 		// applied per sprite afterwards.
@@ -225,7 +225,7 @@ public class GameOverController : MonoBehaviour
 		
 		// Only first place gets the winner banner; every other position, including zero or below,
 		// shows the loser banner.
-		if(_gameState.PlayerCurrentPosition == 1)
+		if(gameState.PlayerCurrentPosition == 1)
 		{
 			LoserBanner.Hide(true);
 			WinnerBanner.Hide(false);
@@ -238,16 +238,16 @@ public class GameOverController : MonoBehaviour
 		
 		// PlayerCurrentPosition is 1-based and must lie between 1 and Place.Length, or the index
 		// in EnablePlayerPlaceObject is out of range.
-		EnablePlayerPlaceObject(_gameState.PlayerCurrentPosition);
+		EnablePlayerPlaceObject(gameState.PlayerCurrentPosition);
 		
-		Fastbucks.Text = "$" + _gameState.PositionFastBucks.ToString();
-		Points.Text = _gameState.PositionPoints.ToString() + " Pts";
-		Penalty.Text = _gameState.Penalty.ToString() + " Pts";
-		Bonus.Text = _gameState.Bonus.ToString() + " Pts";
+		Fastbucks.Text = "$" + gameState.PositionFastBucks.ToString();
+		Points.Text = gameState.PositionPoints.ToString() + " Pts";
+		Penalty.Text = gameState.Penalty.ToString() + " Pts";
+		Bonus.Text = gameState.Bonus.ToString() + " Pts";
 		
 		// Race points are clamped at zero so a large penalty never shows a negative total: 10 + 2
 		// - 15 = -3 is shown as 0 Pts. The displayed penalty itself is not clamped.
-		int racePoints = _gameState.PositionPoints + _gameState.Bonus - _gameState.Penalty;
+		int racePoints = gameState.PositionPoints + gameState.Bonus - gameState.Penalty;
 		
 		if(racePoints < 0)
 		{
@@ -257,12 +257,12 @@ public class GameOverController : MonoBehaviour
 		TotalRacePoints.Text = racePoints.ToString() + " Pts";
 		// Overall totals come straight from the player record and are not summed here, so they
 		// show whatever the player record holds when this screen opens.
-		PointsOverall.Text = _gameState.Player.Points.ToString() + " Pts";
-		FastbucksOverall.Text = "$" + _gameState.Player.FastBucks.ToString();
+		PointsOverall.Text = gameState.Player.Points.ToString() + " Pts";
+		FastbucksOverall.Text = "$" + gameState.Player.FastBucks.ToString();
 	}
 	
 	// PRIVATE INTERFACE
-	private void EnablePlayerPlaceObject(int PlayerPlace)
+	private void EnablePlayerPlaceObject(int playerPlace)
 	{
 		// Hides every place sprite first so that only one stays visible when the screen is reused.
 		for(int i=0;i<Place.Length;i++)
@@ -270,7 +270,7 @@ public class GameOverController : MonoBehaviour
 			Place[i].Hide(true);
 		}	
 		
-		Place[PlayerPlace-1].Hide(false);
+		Place[playerPlace-1].Hide(false);
 	}
 	
 	private void MenuButtonClicked()

@@ -371,27 +371,27 @@ public class GameSceneController : MonoBehaviour {
 	}
 
 	void GameOverController_MenuSelected (object sender, System.EventArgs eventArgs) {		
-		SceneNavigationEventArgs eventArgs2 = new SceneNavigationEventArgs();		
+		SceneNavigationEventArgs navigationEventArgs = new SceneNavigationEventArgs();		
 		switch(_gameController.GameState.Track.TrackType) {
 		case TrackType.FarmersField:
-			eventArgs2.DismissedScene = Scene.GameScene;
+			navigationEventArgs.DismissedScene = Scene.GameScene;
 			break;
 		case TrackType.CountryRoad:
-			eventArgs2.DismissedScene = Scene.CountryRoadScene;
+			navigationEventArgs.DismissedScene = Scene.CountryRoadScene;
 			break;
 		}	
-		eventArgs2.ScreenToDisplay = ScreenItem.NotApplicable;
-		OnSceneDismissed(eventArgs2);
+		navigationEventArgs.ScreenToDisplay = ScreenItem.NotApplicable;
+		OnSceneDismissed(navigationEventArgs);
 	}
 	
 	/// <summary>
 	/// This always reports Scene.GameScene, whatever the track is.
 	/// </summary>
 	void TimeoutController_MenuSelected (object sender, System.EventArgs eventArgs) {		
-		SceneNavigationEventArgs eventArgs2 = new SceneNavigationEventArgs();		
-		eventArgs2.DismissedScene = Scene.GameScene;
-		eventArgs2.ScreenToDisplay = ScreenItem.NotApplicable;
-		OnSceneDismissed(eventArgs2);
+		SceneNavigationEventArgs navigationEventArgs = new SceneNavigationEventArgs();		
+		navigationEventArgs.DismissedScene = Scene.GameScene;
+		navigationEventArgs.ScreenToDisplay = ScreenItem.NotApplicable;
+		OnSceneDismissed(navigationEventArgs);
 	}
 	
 	void TimeoutController_PurchaseFullVersionSelected (object sender, System.EventArgs eventArgs) {
@@ -399,17 +399,17 @@ public class GameSceneController : MonoBehaviour {
 	}
 		
 	void GameOverController_LeaderBoardSelected (object sender, System.EventArgs eventArgs) {		
-		SceneNavigationEventArgs eventArgs2 = new SceneNavigationEventArgs();		
+		SceneNavigationEventArgs navigationEventArgs = new SceneNavigationEventArgs();		
 		switch(_gameController.GameState.Track.TrackType) {
 		case TrackType.FarmersField:
-			eventArgs2.DismissedScene = Scene.GameScene;
+			navigationEventArgs.DismissedScene = Scene.GameScene;
 			break;
 		case TrackType.CountryRoad:
-			eventArgs2.DismissedScene = Scene.CountryRoadScene;
+			navigationEventArgs.DismissedScene = Scene.CountryRoadScene;
 			break;
 		}	
-		eventArgs2.ScreenToDisplay = ScreenItem.LeaderBoard;		
-		OnSceneDismissed(eventArgs2);
+		navigationEventArgs.ScreenToDisplay = ScreenItem.LeaderBoard;		
+		OnSceneDismissed(navigationEventArgs);
 	}
 	
 	/// <summary>
@@ -451,17 +451,17 @@ public class GameSceneController : MonoBehaviour {
 				_appController.StopServer();
 			}				
 		}
-		SceneNavigationEventArgs eventArgs2 = new SceneNavigationEventArgs();		
+		SceneNavigationEventArgs navigationEventArgs = new SceneNavigationEventArgs();		
 		switch(_gameController.GameState.Track.TrackType) {
 		case TrackType.FarmersField:
-			eventArgs2.DismissedScene = Scene.GameScene;
+			navigationEventArgs.DismissedScene = Scene.GameScene;
 			break;
 		case TrackType.CountryRoad:
-			eventArgs2.DismissedScene = Scene.CountryRoadScene;
+			navigationEventArgs.DismissedScene = Scene.CountryRoadScene;
 			break;
 		}	
-		eventArgs2.ScreenToDisplay = ScreenItem.NotApplicable;
-		OnSceneDismissed(eventArgs2);
+		navigationEventArgs.ScreenToDisplay = ScreenItem.NotApplicable;
+		OnSceneDismissed(navigationEventArgs);
 	}
 	
 	void MultiPlayerResultsController_RaceAgainSelected(object sender, System.EventArgs eventArgs) {		
@@ -654,12 +654,12 @@ public class GameSceneController : MonoBehaviour {
 						}						
 						break;
 					case "CYRORIXBOARD":						
-						Texture2D cyrorixBoardImage2 = new Texture2D(4, 4, TextureFormat.ETC_RGB4,false);					
-						cyrorixBoardImage2.LoadImage(ffadverts[i].ImageData);						
+						Texture2D cyrorixBoardImage = new Texture2D(4, 4, TextureFormat.ETC_RGB4,false);					
+						cyrorixBoardImage.LoadImage(ffadverts[i].ImageData);						
 						
 						for (int j =0; j < FarmersFieldCyrorixBoardAddPlanes.Length; j++) {							
 							FarmersFieldCyrorixBoardAddPlanes[j].active = true;
-							FarmersFieldCyrorixBoardAddPlanes[j].renderer.sharedMaterial.mainTexture = cyrorixBoardImage2;	
+							FarmersFieldCyrorixBoardAddPlanes[j].renderer.sharedMaterial.mainTexture = cyrorixBoardImage;	
 						}					
 						break;	
 					case "WATERTANK":						
@@ -681,10 +681,10 @@ public class GameSceneController : MonoBehaviour {
 			if (cradverts == null) {
 				return;
 			}
-			int craadvertCount = cradverts.Length;
-			_advertisementIds = new long[craadvertCount];
-			if (craadvertCount > 0) {
- 				for (int i = 0; i < craadvertCount; i++) {
+			int cradvertCount = cradverts.Length;
+			_advertisementIds = new long[cradvertCount];
+			if (cradvertCount > 0) {
+ 				for (int i = 0; i < cradvertCount; i++) {
 					_advertisementIds[i] = cradverts[i].AdvertisementId;
 					switch (cradverts[i].Location) {
 					case "BILLBOARD":												

@@ -477,9 +477,7 @@ public class HUDController : MonoBehaviour
         int h = m / 60;
         m = m % 60;
 
-        string formattedTime = string.Format("{0:00}:{1:00}:{2:00}", h, m, s);
-
-        return formattedTime;
+        return string.Format("{0:00}:{1:00}:{2:00}", h, m, s);
     }
 
     /// <summary>
@@ -527,45 +525,45 @@ public class HUDController : MonoBehaviour
     public void UpdatePowerupButtonState()
     {
         // The test against zero always takes the else branch here, so the cap applies.
-        int stickyWheelsPowerups = 2;
+        int stickyWheelsPowerups = MAX_STICKY_WHEELS_PER_GAME;
         if (stickyWheelsPowerups == 0)
         {
             stickyWheelsPowerups = _gameState.Player.StickyWheelsPowerupCount;
         }
         else
         {
-            stickyWheelsPowerups = 2 - _noOfStickyWheelsUsed;
+            stickyWheelsPowerups = MAX_STICKY_WHEELS_PER_GAME - _noOfStickyWheelsUsed;
         }
 
-        int speedBoostPowerups = 2;
+        int speedBoostPowerups = MAX_SPEED_BOOST_PER_GAME;
         if (speedBoostPowerups == 0)
         {
             speedBoostPowerups = _gameState.Player.SpeedBoostPowerupCount;
         }
         else
         {
-            speedBoostPowerups = 2 - _noOfSpeedBoostUsed;
+            speedBoostPowerups = MAX_SPEED_BOOST_PER_GAME - _noOfSpeedBoostUsed;
         }
 
-        int pointDoublerPowerups = 2;
+        int pointDoublerPowerups = MAX_POINT_DOUBLER_PER_GAME;
         if (pointDoublerPowerups == 0)
         {
             pointDoublerPowerups = _gameState.Player.PointDoublerPowerupCount;
         }
         else
         {
-            pointDoublerPowerups = 2 - _noOfPointDoublerUsed;
+            pointDoublerPowerups = MAX_POINT_DOUBLER_PER_GAME - _noOfPointDoublerUsed;
         }
 
         // With a value of zero, the player's owned count is always used for super strength.
-        int superStrengthPowerups = 0;
+        int superStrengthPowerups = MAX_SUPER_STRENGTH_PER_GAME;
         if (superStrengthPowerups == 0)
         {
             superStrengthPowerups = _gameState.Player.SuperStrengthPowerupCount;
         }
         else
         {
-            superStrengthPowerups = 0 - _noOfSuperStrengthUsed;
+            superStrengthPowerups = MAX_SUPER_STRENGTH_PER_GAME - _noOfSuperStrengthUsed;
         }
 
         stickyWheelsPowerups = (stickyWheelsPowerups > _gameState.Player.StickyWheelsPowerupCount)

@@ -8,4 +8,4 @@ public class PowerupEventArgs
     public PowerupType Powerup { get { return _powerup; } set { _powerup = value; } }
 }
 
-public delegate void PowerupDelegate (object sender, PowerupEventArgs roadObjectEventArgs);
+public delegate void PowerupDelegate (object sender, PowerupEventArgs eventArgs);

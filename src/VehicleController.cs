@@ -10,7 +10,7 @@ public class VehicleController : MonoBehaviour {
 	private const float SPEED_BOOST_FACTOR = 0.3f;
 	
 	// Pawn's rigidbody component
-	private Rigidbody VehilceRgdBdy;
+	private Rigidbody _vehicleRigidbody;
 	
 	// variables
 	public GameObject BodyGameObject;
@@ -178,8 +178,8 @@ public class VehicleController : MonoBehaviour {
 	}
 	
 	void Start(){
-		// Get a ref to our pawn's rigidbody and store it in our VehilceRgdBdy variable so we can affect it later
-		VehilceRgdBdy = rigidbody;
+		// Get a ref to our pawn's rigidbody and store it in our _vehicleRigidbody variable so we can affect it later
+		_vehicleRigidbody = rigidbody;
 		
 		// assume no control
 		rigidbody.isKinematic = true;
@@ -196,7 +196,7 @@ public class VehicleController : MonoBehaviour {
 		}
 	}
 	
-	public void SpeedSpeedBoost (bool isSpeedBoost)
+	public void ApplySpeedBoost (bool isSpeedBoost)
 	{
 		if (isSpeedBoost == true)
 		{
@@ -233,14 +233,14 @@ public class VehicleController : MonoBehaviour {
 					break;
 			}
 			
-			if (VehilceRgdBdy != null && _steerData.Brake == 0)
+			if (_vehicleRigidbody != null && _steerData.Brake == 0)
 			{
-				Vector3 currentSpeed = VehilceRgdBdy.velocity;
+				Vector3 currentSpeed = _vehicleRigidbody.velocity;
 				Vector3 deltaSpeed = currentSpeed + (currentSpeed * Time.deltaTime * SPEED_BOOST_FACTOR);
 				
-				if (VehilceRgdBdy.velocity.magnitude < speedBoostVelocity)
+				if (_vehicleRigidbody.velocity.magnitude < speedBoostVelocity)
 				{
-					VehilceRgdBdy.velocity = deltaSpeed;
+					_vehicleRigidbody.velocity = deltaSpeed;
 				}
 			}
 
