@@ -63,7 +63,7 @@ public class AdvertisementManager : MonoBehaviour
 	/// <param name="eventArgs">Event arguments.</param>
 	private void WebServicesManager_WebServiceResponseObtained (object sender, WebServiceResponseEventArgs eventArgs)
 	{
-		string erroMessge = string.Empty;
+		string errorMessage = string.Empty;
 		if ("GET_ACTIVE_ADVERTISEMENTS" == eventArgs.Operation || "GET_ADVERTISEMENT_IMAGE" == eventArgs.Operation) {
 			switch(eventArgs.ResponseType){
 				case WebServiceResponseType.Success:
@@ -84,21 +84,20 @@ public class AdvertisementManager : MonoBehaviour
 						
 						break;
 					case OperationResponseCode.NotSet:
-						erroMessge = ERROR_RESPONSE_CODE_NOT_SET;
+						errorMessage = ERROR_RESPONSE_CODE_NOT_SET;
 						break;
 				}
 				break;
 				case WebServiceResponseType.Failure:
-				erroMessge = ERROR_CONNECTING_TO_SERVER;
+				errorMessage = ERROR_CONNECTING_TO_SERVER;
 				break;
 				case WebServiceResponseType.TimeOut:
-				erroMessge = UNABLE_TO_CONNECT_TO_SERVER;
+				errorMessage = UNABLE_TO_CONNECT_TO_SERVER;
 				break;
 			}
-			if ("GET_ADVERTISEMENT_IMAGE" == eventArgs.Operation && erroMessge != string.Empty) {
+			if ("GET_ADVERTISEMENT_IMAGE" == eventArgs.Operation && errorMessage != string.Empty) {
 				_advertisementIdList.RemoveAt(0);
-				AdvertisementImageResult advertisementImageResult = null;
-				UpdateAdvertisementImage(advertisementImageResult);
+				UpdateAdvertisementImage(null);
 			}
 		}
 	}
@@ -120,8 +119,7 @@ public class AdvertisementManager : MonoBehaviour
 				_advertisementIdList.Add(advertisementIdArray[counter]);
 			}
 		}
-		AdvertisementImageResult advertisementImageResult = null;
-		UpdateAdvertisementImage(advertisementImageResult);
+		UpdateAdvertisementImage(null);
 	}
 	/// <summary>
 	/// Updates the advertisement image.
@@ -154,9 +152,7 @@ public class AdvertisementManager : MonoBehaviour
 	/// <returns>The all advertisements.</returns>
 	private Advertisement[] GetAllAdvertisements()
 	{
-		Advertisement[] advertisementArray = new Advertisement[0];
-		advertisementArray = PersistenceManager.GetAllAdvertisements();
-		return advertisementArray;
+		return PersistenceManager.GetAllAdvertisements();
 	}
 	/// <summary>
 	/// Gets the active advertisements.

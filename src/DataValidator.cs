@@ -45,21 +45,21 @@ public class DataValidator
         return true;
     }
 
-    public static bool IsValidCardExpiryDate(string cardNumber)
+    public static bool IsValidCardExpiryDate(string expiryDate)
     {
-        if (cardNumber.Length < 6 || cardNumber.Length > 6)
+        if (expiryDate.Length < 6 || expiryDate.Length > 6)
             return false;
 
         int month = 0;
 
-        int.TryParse(cardNumber.Substring(0, 2), out month);
+        int.TryParse(expiryDate.Substring(0, 2), out month);
 
         if (month < 1 || month > 12)
             return false;
 
         int year = 0;
 
-        int.TryParse(cardNumber.Substring(2), out year);
+        int.TryParse(expiryDate.Substring(2), out year);
 
         if (year == 0)
             return false;

@@ -182,16 +182,14 @@ public class PersistenceManager
 
 	public static bool UserNeedsToProvideEmail ()
 	{
-		bool userNeedsToProvideEmail = false;
 		AndroidJavaObject playerDataAccessHelper = new AndroidJavaObject ("com.ralvalix.fastlinedormetec.PlayerDataAccessHelper");
-		userNeedsToProvideEmail = playerDataAccessHelper.Call<bool> ("isUserNeedsToProvideEmail");
-		return userNeedsToProvideEmail;
+		return playerDataAccessHelper.Call<bool> ("isUserNeedsToProvideEmail");
 	}
 
-	public static void SetPromptedForEmail (bool isPromted)
+	public static void SetPromptedForEmail (bool isPrompted)
 	{
 		AndroidJavaObject playerDataAccessHelper = new AndroidJavaObject ("com.ralvalix.fastlinedormetec.PlayerDataAccessHelper");
-		playerDataAccessHelper.Call ("setPromptedForEmailInDb", isPromted);
+		playerDataAccessHelper.Call ("setPromptedForEmailInDb", isPrompted);
 	}
 
 	public static FastbucksPaymentStatusData[] GetFastbucksPaymentStatus ()

@@ -46,7 +46,7 @@ public class SoapXmlParser {
 	/// Returns player data only when the result node exists and ResponseCode equals 0. Otherwise it
 	/// returns null, and responseCode stays -1 when no code was read.
 	/// </summary>
-	public static PlayerData AuthenticatePlayernResponse(string soapXml, out int responseCode)
+	public static PlayerData ParseAuthenticatePlayerResponse(string soapXml, out int responseCode)
 	{
 		// Runs outside the try, so malformed XML throws to the caller instead of returning null.
 		SetupParser(soapXml);
@@ -132,7 +132,7 @@ public class SoapXmlParser {
 	/// Reports only the response code. Parse errors inside the try leave it at -1 or at the last
 	/// value read.
 	/// </summary>
-	public static void ParseEdtiProfileResponse(string soapXml, out int responseCode)
+	public static void ParseEditProfileResponse(string soapXml, out int responseCode)
 	{		
 		SetupParser(soapXml);
 		responseCode = -1;
@@ -232,20 +232,20 @@ public class SoapXmlParser {
 					leaderBoardData.PlayerPoints = Convert.ToInt64(xPathNavigator.Value);
 					
 					xPathNavigator = _xPathNavigator.SelectSingleNode("//wsuri:LeaderboardEntryV2", _xmlNamespaceManager);
-					double leadboardEntryCount = 0;
+					double leaderboardEntryCount = 0;
 					if(xPathNavigator != null)
 					{
                         // XPath count() yields a double, so the total is cast here and converted
                         // to int when sizing the array.
-                        leadboardEntryCount = (double)_xPathNavigator.Evaluate(@"count(//wsuri:LeaderboardEntryV2)", _xmlNamespaceManager);
+                        leaderboardEntryCount = (double)_xPathNavigator.Evaluate(@"count(//wsuri:LeaderboardEntryV2)", _xmlNamespaceManager);
 					}
 					
-					LeaderboardEntry[] leaderboardEntries = new LeaderboardEntry[Convert.ToInt32(leadboardEntryCount)];
+					LeaderboardEntry[] leaderboardEntries = new LeaderboardEntry[Convert.ToInt32(leaderboardEntryCount)];
 					
 					xPathNavigator = null;
 					// XPath positions start at 1, so entry i is stored at array index i-1. For
 					// example, three entries fill indexes 0 to 2.
-					for (int i = 1; i <= leadboardEntryCount; i++)
+					for (int i = 1; i <= leaderboardEntryCount; i++)
 					{
 						// The [i] filter applies to each LeaderboardEntryV2 step among its
 						// siblings, so this holds only while all entries share one parent.
@@ -307,8 +307,8 @@ public class SoapXmlParser {
 					xPathNavigator = null;
 					for (int i = 1; i <= messageEntryCount; i++)
 					{
-						string messageEntryCountXmlPath = "//wsuri:MessageEntry[" + i + "]/wsuri:";
-						xPathNavigator = _xPathNavigator.SelectSingleNode (messageEntryCountXmlPath + "MessageId", _xmlNamespaceManager);
+						string messageEntryXmlPath = "//wsuri:MessageEntry[" + i + "]/wsuri:";
+						xPathNavigator = _xPathNavigator.SelectSingleNode (messageEntryXmlPath + "MessageId", _xmlNamespaceManager);
 						
 						if (xPathNavigator != null) 
 						{
@@ -319,21 +319,21 @@ public class SoapXmlParser {
 							messages[(i-1)].MessageId = Convert.ToInt32(xPathNavigator.Value);
 							
 							xPathNavigator= null;
-							xPathNavigator = _xPathNavigator.SelectSingleNode (messageEntryCountXmlPath + "MessageTitle", _xmlNamespaceManager);
+							xPathNavigator = _xPathNavigator.SelectSingleNode (messageEntryXmlPath + "MessageTitle", _xmlNamespaceManager);
 							if(xPathNavigator != null)
 							{
 								messages[(i-1)].Title = xPathNavigator.Value;
 							}
 							
 							xPathNavigator= null;
-							xPathNavigator = _xPathNavigator.SelectSingleNode (messageEntryCountXmlPath + "Message", _xmlNamespaceManager);
+							xPathNavigator = _xPathNavigator.SelectSingleNode (messageEntryXmlPath + "Message", _xmlNamespaceManager);
 							if(xPathNavigator != null)
 							{
 								messages[(i-1)].Message = xPathNavigator.Value;;
 							}
 							
 							xPathNavigator= null;
-							xPathNavigator = _xPathNavigator.SelectSingleNode (messageEntryCountXmlPath + "SerialNumber", _xmlNamespaceManager);
+							xPathNavigator = _xPathNavigator.SelectSingleNode (messageEntryXmlPath + "SerialNumber", _xmlNamespaceManager);
 							if(xPathNavigator != null)
 							{
 								messages[(i-1)].SerialNumber = Convert.ToInt32(xPathNavigator.Value);

@@ -425,11 +425,9 @@ public class WebServicesManager : MonoBehaviour {
 	/// <param name="soapMessage">SOAP message</param>
 	private WebServiceData PrepareWebServiceRequestDataForWWW(string url, string soapMessage, Hashtable headers)
 	{
-		WebServiceData webServiceData = null;
 		AddCommonHeaders(headers);
 		byte[] requestData = _encoder.GetBytes(soapMessage);
-		webServiceData = new WebServiceData(url,requestData,headers);
-		return webServiceData;
+		return new WebServiceData(url,requestData,headers);
 	}
 	/// <summary>
 	/// Calls Web Service Request Co routine. Asynchronous method calls
@@ -510,24 +508,24 @@ public class WebServicesManager : MonoBehaviour {
 						PlayerData player = SoapXmlParser.ParseRegistrationResponse(webServiceResponseString, out responseCode);
 						if (responseCode == 0) {
 							// Success
-							eventArguments.Response = (PlayerData)player;
+							eventArguments.Response = player;
 						}
 						break;
 					case "UPDATE_PLAYER":
-						SoapXmlParser.ParseEdtiProfileResponse(webServiceResponseString, out responseCode);
+						SoapXmlParser.ParseEditProfileResponse(webServiceResponseString, out responseCode);
 						break;
 					case "LOGIN_PLAYER":
-						PlayerData authenticatedPlayer = SoapXmlParser.AuthenticatePlayernResponse(webServiceResponseString, out responseCode);
+						PlayerData authenticatedPlayer = SoapXmlParser.ParseAuthenticatePlayerResponse(webServiceResponseString, out responseCode);
 						if (responseCode == 0) {
 							// Success
-							eventArguments.Response = (PlayerData)authenticatedPlayer;
+							eventArguments.Response = authenticatedPlayer;
 						}
 						break;
 					case "GET_LEADERBOARD":
 						LeaderboardData leaderboardData = SoapXmlParser.ParseGetLeaderBoardResponse(webServiceResponseString, out responseCode);
 						if (responseCode == 0) {
 							// Success
-							eventArguments.Response = (LeaderboardData)leaderboardData;
+							eventArguments.Response = leaderboardData;
 						}
 						break;
 					case "GET_ALL_MESSAGES":
@@ -535,7 +533,7 @@ public class WebServicesManager : MonoBehaviour {
 						allMessages = SoapXmlParser.ParseGetAllMessagesResponse(webServiceResponseString, out responseCode);
 						if (responseCode == 0) {
 							// Success
-							eventArguments.Response = (MessageData[])allMessages;
+							eventArguments.Response = allMessages;
 						}
 						break;
 					case "POST_SCORE":
@@ -548,14 +546,14 @@ public class WebServicesManager : MonoBehaviour {
 						fastBucks = SoapXmlParser.ParseGetCreditPointsResponse(webServiceResponseString, out responseCode);
 						if (responseCode == 0) {
 							// Success
-							eventArguments.Response = (object)fastBucks;
+							eventArguments.Response = fastBucks;
 						}
 						break;
 					case "NOTIFY_CREDIT_POINTS":
 						isNotified = SoapXmlParser.ParseNotifyCreditPointsResponse(webServiceResponseString, out responseCode);
 						if (responseCode == 0) {
 							// Success
-							eventArguments.Response = (object)isNotified;
+							eventArguments.Response = isNotified;
 						}
 						break;
 					case "GET_ACTIVE_ADVERTISEMENTS":
@@ -597,7 +595,7 @@ public class WebServicesManager : MonoBehaviour {
 	/// Raise an event when error occured
 	/// <param name="errorMessage">Error Message</param>
 	/// </summary>
-	public void OnErrorOccured(string errorMessage, WebServiceResponseType responseType)
+	public void OnErrorOccurred(string errorMessage, WebServiceResponseType responseType)
 	{
 		WebServiceResponseEventArgs eventArguments = new WebServiceResponseEventArgs();
 		eventArguments.Exception = new Exception(errorMessage);
