@@ -395,9 +395,9 @@ public class ConnectedPlayersController : MonoBehaviour
 			//enable the start button on the host
 			if( this._isHost )
 			{
-				// SetState(0) and SetState(3) are paired with controlIsEnabled so the button looks
+				// The Idle and Disabled states are paired with controlIsEnabled so the button looks
 				// and acts enabled or disabled together.
-				this.RaceButton.SetState(0);
+				this.RaceButton.SetState((int)Global.ButtonState.Idle);
 				this.RaceButton.controlIsEnabled = true;
 				this.WaitingText.gameObject.SetActiveRecursively( false );
 			}
@@ -414,7 +414,7 @@ public class ConnectedPlayersController : MonoBehaviour
 			//disable the start button on the host
 			if( this._isHost )
 			{
-				this.RaceButton.SetState(3);
+				this.RaceButton.SetState((int)Global.ButtonState.Disabled);
 				this.RaceButton.controlIsEnabled = false;
 			}
 
@@ -478,7 +478,7 @@ public class ConnectedPlayersController : MonoBehaviour
 				
 				//enable ui on host who creates the server
 				//at the start Disable the start button on the host
-				this.RaceButton.SetState(3);
+				this.RaceButton.SetState((int)Global.ButtonState.Disabled);
 				this.RaceButton.controlIsEnabled = false;
 			}
 			else

@@ -57,9 +57,9 @@ public class ManualServerSelectionController : MonoBehaviour {
 	
 	private void JoinButtonSelected (){
 		string ipAddr = IPAddressField.Text;
-		char[] seperators = {'.'};
+		char[] separators = {'.'};
 		
-		string[] ipDigits = ipAddr.Split(seperators);
+		string[] ipDigits = ipAddr.Split(separators);
 		if ( ipDigits.Length == 4 ){
 		//Check the port
 			string port = PortField.Text;

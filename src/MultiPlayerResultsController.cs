@@ -17,7 +17,7 @@ public class MultiPlayerResultsController : MonoBehaviour
 	#endregion
 	
 	#region Private Class Memebers
-	private List< MultiplayerRaceResultEntry > _multiplayerRaceResultEntry;
+	private List< MultiplayerRaceResultEntry > _multiplayerRaceResults;
 	private bool _isVisible = false;
 	private bool _isServer = false;
 	private UIButton _raceAgainButton;
@@ -48,8 +48,8 @@ public class MultiPlayerResultsController : MonoBehaviour
 	}
 	public List<MultiplayerRaceResultEntry> MultiPlayerResults
 	{
-		set { _multiplayerRaceResultEntry = value; }
-		get { return _multiplayerRaceResultEntry; }
+		set { _multiplayerRaceResults = value; }
+		get { return _multiplayerRaceResults; }
 	}
 	#endregion
 	
@@ -232,30 +232,30 @@ public class MultiPlayerResultsController : MonoBehaviour
 	private void SetListItem()
 	{
 		PlayerScrollList.ClearList(true);
-		if (_multiplayerRaceResultEntry.Count > 0)
+		if (_multiplayerRaceResults.Count > 0)
 		{
-			for (int i = 0; i < _multiplayerRaceResultEntry.Count; i++)
+			for (int i = 0; i < _multiplayerRaceResults.Count; i++)
 			{
 				IUIListObject item = PlayerScrollList.CreateItem(PlayerListItemPrefab);
 				MultiPlayerResultDataController controller = (MultiPlayerResultDataController)item.gameObject.GetComponent(typeof(MultiPlayerResultDataController));
 				controller.SlNoText.Text = (i + 1).ToString();
 				// Example: a 16-character name shows as its first 12 characters plus "...".
-				if(_multiplayerRaceResultEntry[i].PlayerName.Length > NAME_TEXT_MAXLENGTH)
+				if(_multiplayerRaceResults[i].PlayerName.Length > NAME_TEXT_MAXLENGTH)
 				{
-					controller.NameText.Text = _multiplayerRaceResultEntry[i].PlayerName.Substring(0,12) + "...";	
+					controller.NameText.Text = _multiplayerRaceResults[i].PlayerName.Substring(0,NAME_TEXT_MAXLENGTH - 3) + "...";	
 				}
 				else
 				{		
-					controller.NameText.Text = _multiplayerRaceResultEntry[i].PlayerName;
+					controller.NameText.Text = _multiplayerRaceResults[i].PlayerName;
 				}
 				// RaceTime is in seconds and is shown as hours:minutes:seconds, so fractions are
 				// dropped; for example 125.7 shows as 00:02:05.
-				TimeSpan t = TimeSpan.FromSeconds( _multiplayerRaceResultEntry[i].RaceTime );
+				TimeSpan t = TimeSpan.FromSeconds( _multiplayerRaceResults[i].RaceTime );
   				string answer = string.Format("{0:D2}:{1:D2}:{2:D2}", t.Hours, t.Minutes, t.Seconds);
 				controller.RaceTimeText.Text = answer;
-				iTweenEvent iTween = (iTweenEvent)controller.Star.GetComponent(typeof(iTweenEvent));
+				iTweenEvent starTweenEvent = (iTweenEvent)controller.Star.GetComponent(typeof(iTweenEvent));
 				// A random delay keeps the star animations on each row from starting together.
-				iTween.delay = UnityEngine.Random.Range(0f,2.5f);	
+				starTweenEvent.delay = UnityEngine.Random.Range(0f,2.5f);	
 			}
 		}
 	}

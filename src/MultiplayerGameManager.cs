@@ -64,7 +64,7 @@ public class MultiplayerGameManager : MonoBehaviour {
 	/// Next port to hand out. It starts at 49152 and goes up by one for each StartServer in this
 	/// process.
 	/// </summary>
-	private int _lastUsedServerPort = kPrivatePortRangeStart;
+	private int _nextServerPort = kPrivatePortRangeStart;
 	private int _numberOfPlayersReady = 0;
 	
 	#region Unity Mono behaviors
@@ -519,7 +519,7 @@ public class MultiplayerGameManager : MonoBehaviour {
 	void RPC_SendVehicleData(string vehicleMetadataJson) {
 		// Vehicle data travels in a JSON-friendly form and is converted back into
 		// MultiplayerVehicleMetadata here.
-		MultiplayerVehicleMetadata_JsonFriendly data = (MultiplayerVehicleMetadata_JsonFriendly)JsonMapper.ToObject<MultiplayerVehicleMetadata_JsonFriendly>(vehicleMetadataJson);
+		MultiplayerVehicleMetadata_JsonFriendly data = JsonMapper.ToObject<MultiplayerVehicleMetadata_JsonFriendly>(vehicleMetadataJson);
 		MultiplayerVehicleMetadata metadata = new MultiplayerVehicleMetadata(data);
 		
 		VehicleMetadataEventArgs args = new VehicleMetadataEventArgs(metadata);
@@ -593,8 +593,7 @@ public class MultiplayerGameManager : MonoBehaviour {
 		// Import Vector3
 		ImporterFunc<string, Vector3> vector3Importer = delegate(string json) {
 			Vector3_JsonFriendly temp = JsonMapper.ToObject<Vector3_JsonFriendly>(json);
-			Vector3 vector = temp.ToVector3();
-			return vector;
+			return temp.ToVector3();
 		};
 		
 		
@@ -607,11 +606,11 @@ public class MultiplayerGameManager : MonoBehaviour {
 		int port = 0;
 		// After 65535 this always returns 49152 without resetting the counter. From then on every
 		// later call gives that same port.
-		if (_lastUsedServerPort > kPrivatePortRangeEnd) {
+		if (_nextServerPort > kPrivatePortRangeEnd) {
 			port = kPrivatePortRangeStart;
 		}
 		else {
-			port = _lastUsedServerPort++;
+			port = _nextServerPort++;
 		}
 		
 		return port;

@@ -125,14 +125,12 @@ public class MultiplayerVehicleManager : MonoBehaviour
     {
         // Called whenever the local vehicle reports a state change; the snapshot goes to the peers
         // through the game manager.
-        MultiplayerVehicleMetadata temp = this._playerNetworkVehicleController.GetVehicleParameters();
-        this._mpGameManager.SendVehicleData(temp);
+        this._mpGameManager.SendVehicleData(this._playerNetworkVehicleController.GetVehicleParameters());
     }
 
     private void AINetworkVehicleController_VehicleStateUpdated(object sender, System.EventArgs e)
     {
-        MultiplayerVehicleMetadata temp = this._aiNetworkVehicleController.GetVehicleParameters();
-        this._mpGameManager.SendVehicleData(temp);
+        this._mpGameManager.SendVehicleData(this._aiNetworkVehicleController.GetVehicleParameters());
     }
 
     /// <summary>
@@ -154,31 +152,31 @@ public class MultiplayerVehicleManager : MonoBehaviour
         switch (vehicleType)
         {
             case VehicleType.ATV:
-                this._playerVehicleGameObject = Instantiate(this.ATVPlayerPrefab as Object, position, rotation) as GameObject;
+                this._playerVehicleGameObject = Instantiate(this.ATVPlayerPrefab, position, rotation) as GameObject;
                 break;
             case VehicleType.Combine:
-                this._playerVehicleGameObject = Instantiate(this.CombinePlayerPrefab as Object, position, rotation) as GameObject;
+                this._playerVehicleGameObject = Instantiate(this.CombinePlayerPrefab, position, rotation) as GameObject;
                 break;
             case VehicleType.Dozer:
-                this._playerVehicleGameObject = Instantiate(this.DozerPlayerPrefab as Object, position, rotation) as GameObject;
+                this._playerVehicleGameObject = Instantiate(this.DozerPlayerPrefab, position, rotation) as GameObject;
                 break;
             case VehicleType.GardenTractor:
-                this._playerVehicleGameObject = Instantiate(this.GardenPlayerPrefab as Object, position, rotation) as GameObject;
+                this._playerVehicleGameObject = Instantiate(this.GardenPlayerPrefab, position, rotation) as GameObject;
                 break;
             case VehicleType.LargeTractor:
-                this._playerVehicleGameObject = Instantiate(this.LargePlayerPrefab as Object, position, rotation) as GameObject;
+                this._playerVehicleGameObject = Instantiate(this.LargePlayerPrefab, position, rotation) as GameObject;
                 break;
             case VehicleType.MediumTractor:
-                this._playerVehicleGameObject = Instantiate(this.MediumPlayerPrefab as Object, position, rotation) as GameObject;
+                this._playerVehicleGameObject = Instantiate(this.MediumPlayerPrefab, position, rotation) as GameObject;
                 break;
             case VehicleType.SkidSteer:
-                this._playerVehicleGameObject = Instantiate(this.SkidsteerPlayerPrefab as Object, position, rotation) as GameObject;
+                this._playerVehicleGameObject = Instantiate(this.SkidsteerPlayerPrefab, position, rotation) as GameObject;
                 break;
             case VehicleType.Sprayer:
-                this._playerVehicleGameObject = Instantiate(this.SprayerPlayerPrefab as Object, position, rotation) as GameObject;
+                this._playerVehicleGameObject = Instantiate(this.SprayerPlayerPrefab, position, rotation) as GameObject;
                 break;
             case VehicleType.UTV:
-                this._playerVehicleGameObject = Instantiate(this.GatorPlayerPrefab as Object, position, rotation) as GameObject;
+                this._playerVehicleGameObject = Instantiate(this.GatorPlayerPrefab, position, rotation) as GameObject;
                 break;
         }
 
@@ -201,31 +199,31 @@ public class MultiplayerVehicleManager : MonoBehaviour
         switch (vehicleType)
         {
             case VehicleType.ATV:
-                this._aiVehicleGameObject = Instantiate(this.ATVAIPrefab as Object, position, rotation) as GameObject;
+                this._aiVehicleGameObject = Instantiate(this.ATVAIPrefab, position, rotation) as GameObject;
                 break;
             case VehicleType.Combine:
-                this._aiVehicleGameObject = Instantiate(this.CombineAIPrefab as Object, position, rotation) as GameObject;
+                this._aiVehicleGameObject = Instantiate(this.CombineAIPrefab, position, rotation) as GameObject;
                 break;
             case VehicleType.Dozer:
-                this._aiVehicleGameObject = Instantiate(this.DozerAIPrefab as Object, position, rotation) as GameObject;
+                this._aiVehicleGameObject = Instantiate(this.DozerAIPrefab, position, rotation) as GameObject;
                 break;
             case VehicleType.GardenTractor:
-                this._aiVehicleGameObject = Instantiate(this.GardenAIPrefab as Object, position, rotation) as GameObject;
+                this._aiVehicleGameObject = Instantiate(this.GardenAIPrefab, position, rotation) as GameObject;
                 break;
             case VehicleType.LargeTractor:
-                this._aiVehicleGameObject = Instantiate(this.LargeAIPrefab as Object, position, rotation) as GameObject;
+                this._aiVehicleGameObject = Instantiate(this.LargeAIPrefab, position, rotation) as GameObject;
                 break;
             case VehicleType.MediumTractor:
-                this._aiVehicleGameObject = Instantiate(this.MediumAIPrefab as Object, position, rotation) as GameObject;
+                this._aiVehicleGameObject = Instantiate(this.MediumAIPrefab, position, rotation) as GameObject;
                 break;
             case VehicleType.SkidSteer:
-                this._aiVehicleGameObject = Instantiate(this.SkidsteerAIPrefab as Object, position, rotation) as GameObject;
+                this._aiVehicleGameObject = Instantiate(this.SkidsteerAIPrefab, position, rotation) as GameObject;
                 break;
             case VehicleType.Sprayer:
-                this._aiVehicleGameObject = Instantiate(this.SprayerAIPrefab as Object, position, rotation) as GameObject;
+                this._aiVehicleGameObject = Instantiate(this.SprayerAIPrefab, position, rotation) as GameObject;
                 break;
             case VehicleType.UTV:
-                this._aiVehicleGameObject = Instantiate(this.GatorAIPrefab as Object, position, rotation) as GameObject;
+                this._aiVehicleGameObject = Instantiate(this.GatorAIPrefab, position, rotation) as GameObject;
                 break;
         }
 
@@ -248,31 +246,31 @@ public class MultiplayerVehicleManager : MonoBehaviour
         switch (vehicleType)
         {
             case VehicleType.ATV:
-                tempGameObject = Instantiate(this.ATVNetworkPrefab as Object, position, rotation) as GameObject;
+                tempGameObject = Instantiate(this.ATVNetworkPrefab, position, rotation) as GameObject;
                 break;
             case VehicleType.Combine:
-                tempGameObject = Instantiate(this.CombineNetworkPrefab as Object, position, rotation) as GameObject;
+                tempGameObject = Instantiate(this.CombineNetworkPrefab, position, rotation) as GameObject;
                 break;
             case VehicleType.Dozer:
-                tempGameObject = Instantiate(this.DozerNetworkPrefab as Object, position, rotation) as GameObject;
+                tempGameObject = Instantiate(this.DozerNetworkPrefab, position, rotation) as GameObject;
                 break;
             case VehicleType.GardenTractor:
-                tempGameObject = Instantiate(this.GardenNetworkPrefab as Object, position, rotation) as GameObject;
+                tempGameObject = Instantiate(this.GardenNetworkPrefab, position, rotation) as GameObject;
                 break;
             case VehicleType.LargeTractor:
-                tempGameObject = Instantiate(this.LargeNetworkPrefab as Object, position, rotation) as GameObject;
+                tempGameObject = Instantiate(this.LargeNetworkPrefab, position, rotation) as GameObject;
                 break;
             case VehicleType.MediumTractor:
-                tempGameObject = Instantiate(this.MediumNetworkPrefab as Object, position, rotation) as GameObject;
+                tempGameObject = Instantiate(this.MediumNetworkPrefab, position, rotation) as GameObject;
                 break;
             case VehicleType.SkidSteer:
-                tempGameObject = Instantiate(this.SkidsteerNetworkPrefab as Object, position, rotation) as GameObject;
+                tempGameObject = Instantiate(this.SkidsteerNetworkPrefab, position, rotation) as GameObject;
                 break;
             case VehicleType.Sprayer:
-                tempGameObject = Instantiate(this.SprayerNetworkPrefab as Object, position, rotation) as GameObject;
+                tempGameObject = Instantiate(this.SprayerNetworkPrefab, position, rotation) as GameObject;
                 break;
             case VehicleType.UTV:
-                tempGameObject = Instantiate(this.GatorNetworkPrefab as Object, position, rotation) as GameObject;
+                tempGameObject = Instantiate(this.GatorNetworkPrefab, position, rotation) as GameObject;
                 break;
         }
 
@@ -333,14 +331,14 @@ public class MultiplayerVehicleManager : MonoBehaviour
             // Removes the entry before destroying the object so that the dictionary never points
             // at a destroyed object.
             this._networkVehicles.Remove(vehicleId);
-            MonoBehaviour.Destroy((Object)tempNetworkGameObject);
+            MonoBehaviour.Destroy(tempNetworkGameObject);
         }
     }
 
     public void DestroyPlayerVehicle()
     {
         // Destroy accepts a null object, so calling this when no vehicle exists is harmless.
-        MonoBehaviour.Destroy((Object)this._playerVehicleGameObject);
+        MonoBehaviour.Destroy(this._playerVehicleGameObject);
         this._playerVehicleGameObject = null;
     }
 
@@ -348,7 +346,7 @@ public class MultiplayerVehicleManager : MonoBehaviour
     {
         foreach (GameObject go in this._networkVehicles.Values)
         {
-            MonoBehaviour.Destroy((Object)go);
+            MonoBehaviour.Destroy(go);
         }
         // Clearing after the loop avoids changing the collection while it is being enumerated.
         this._networkVehicles.Clear();

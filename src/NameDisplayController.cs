@@ -110,7 +110,7 @@ public class NameDisplayController : MonoBehaviour
 	{
 		if(_nameText.Length > NAME_TEXT_MAXLENGTH)
 		{
-			PlayerNameText.Text = _nameText.Substring(0,7) + "...";	
+			PlayerNameText.Text = _nameText.Substring(0,NAME_TEXT_MAXLENGTH - 3) + "...";	
 		}
 		else
 		{		

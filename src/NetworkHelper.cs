@@ -26,12 +26,12 @@ public class NetworkHelper
     /// <returns><c>true</c> if is Wi-Fi available; otherwise, <c>false</c>.</returns>
     public static bool IsWiFiAvailable()
     {
-        bool isWiFiAvailalbe = false;
+        bool isWiFiAvailable = false;
 #if UNITY_ANDROID
         AndroidJavaObject networkObject = new AndroidJavaObject("com.ralvalix.cyrorixagracer.networkservices.NetworkHelper");
-        isWiFiAvailalbe = networkObject.Call<bool>("isWiFiNetworkAvailable");
+        isWiFiAvailable = networkObject.Call<bool>("isWiFiNetworkAvailable");
 #endif
-        return isWiFiAvailalbe;
+        return isWiFiAvailable;
     }
     
     #region Private __________________________________________________________::

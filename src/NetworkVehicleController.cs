@@ -227,12 +227,12 @@ public class NetworkVehicleController : MonoBehaviour
             transform.rotation = Quaternion.Lerp(transform.rotation, _targetRotation, Time.deltaTime * _currentSpeed);
 
             // Wheels turn 0.7 degrees per unit of speed each frame, independent of deltaTime.
-            float rotationY = _currentSpeed * 0.7f;
+            float wheelRotation = _currentSpeed * 0.7f;
 
-            WheelFL.transform.Rotate(rotationY, 0, 0);
-            WheelFR.transform.Rotate(rotationY, 0, 0);
-            WheelRL.transform.Rotate(rotationY, 0, 0);
-            WheelRR.transform.Rotate(rotationY, 0, 0);
+            WheelFL.transform.Rotate(wheelRotation, 0, 0);
+            WheelFR.transform.Rotate(wheelRotation, 0, 0);
+            WheelRL.transform.Rotate(wheelRotation, 0, 0);
+            WheelRR.transform.Rotate(wheelRotation, 0, 0);
         }
         else if (_isVehicleRunning)
         {
